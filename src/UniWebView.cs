@@ -1,0 +1,17 @@
+public enum UniWebViewOrientation
+{
+	Portrait,
+	LandScape
+}
+
+/// <summary>
+/// None is zero, so a default value means no transition edge.
+/// </summary>
+public enum UniWebViewTransitionEdge
+{
+	None,
+	Top,
+	Left,
+	Bottom,
+	Right
+}
