@@ -1,16 +1,5 @@
 using UnityEngine;
 
-public enum E_MenuPage
-{
-	None,
-	Main,
-	Settings,
-	Achievement,
-	Leaderboard,
-	Quest,
-	Store
-}
-
 public class MenuControl : MonoBehaviour
 {
 	/// <summary>

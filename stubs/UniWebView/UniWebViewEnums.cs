@@ -1,3 +1,4 @@
+// Enums of the UniWebView web view, moved here from the game with its stand-in (UniWebView.cs).
 public enum UniWebViewOrientation
 {
 	Portrait,

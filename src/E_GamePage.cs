@@ -1,0 +1,7 @@
+public enum E_GamePage
+{
+	GamePlay = 0,
+	GamePause,
+	GameOver,
+	None
+}

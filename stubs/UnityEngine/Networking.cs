@@ -1,0 +1,84 @@
+// Stand-in for the Unity engine's WWW and WWWForm. Requests are real HTTP requests made off the
+// frame thread; their address is mapped through GAME_SERVER_URL (Engine.ServerUrl).
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public sealed class WWWForm
+	{
+		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+
+		public void AddField(string fieldName, string value)
+		{
+			fields.Add(new KeyValuePair<string, string>(fieldName, value ?? string.Empty));
+		}
+
+		public void AddField(string fieldName, int i)
+		{
+			AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		}
+
+		internal HttpContent ToContent()
+		{
+			return new FormUrlEncodedContent(fields);
+		}
+	}
+
+	internal static class Net
+	{
+		internal static readonly HttpClient Client = new HttpClient() { Timeout = TimeSpan.FromSeconds(10) };
+	}
+
+	/// <summary>
+	/// Downloads the address; the texture is a placeholder named after it.
+	/// </summary>
+	public sealed class WWW : CustomYieldInstruction
+	{
+		private volatile bool done;
+
+		public WWW(string url)
+		{
+			this.url = url;
+			Engine.BeginRequest();
+			Task.Run(async () =>
+			{
+				string body = null;
+				string failure = null;
+				try
+				{
+					HttpResponseMessage response = await Net.Client.GetAsync(Engine.ServerUrl(url));
+					body = await response.Content.ReadAsStringAsync();
+					if (!response.IsSuccessStatusCode)
+					{
+						failure = (int)response.StatusCode + " " + response.ReasonPhrase;
+					}
+				}
+				catch (Exception ex)
+				{
+					failure = ex.Message;
+				}
+				Engine.EndRequest(() =>
+				{
+					text = body ?? string.Empty;
+					error = failure;
+					done = true;
+				});
+			});
+		}
+
+		public string url { get; private set; }
+
+		public bool isDone { get { return done; } }
+
+		public string text { get; private set; }
+
+		public string error { get; private set; }
+
+		public Texture2D texture { get { return new Texture2D(url); } }
+
+		public override bool keepWaiting { get { return !done; } }
+	}
+}

@@ -1,0 +1,104 @@
+// Stand-in for the device's local notifications (UnityEngine.iOS, a device is not rebuilt): the
+// scheduled list is kept in notifications.txt under persistentDataPath, as a device keeps it
+// between starts, and each change is printed.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine.iOS
+{
+	[Flags]
+	public enum NotificationType
+	{
+		None = 0,
+		Badge = 1,
+		Sound = 2,
+		Alert = 4
+	}
+
+	public sealed class LocalNotification
+	{
+		public string alertAction;
+		public string alertBody;
+		public DateTime fireDate;
+		public int applicationIconBadgeNumber;
+		public bool hasAction;
+		public string soundName;
+		public IDictionary userInfo;
+	}
+
+	public static class NotificationServices
+	{
+		private static string FilePath
+		{
+			get { return Path.Combine(Application.persistentDataPath, "notifications.txt"); }
+		}
+
+		public static NotificationType enabledNotificationTypes { get; private set; }
+
+		public static LocalNotification[] scheduledLocalNotifications
+		{
+			get
+			{
+				List<LocalNotification> result = new List<LocalNotification>();
+				if (File.Exists(FilePath))
+				{
+					foreach (string line in File.ReadAllLines(FilePath))
+					{
+						string[] parts = line.Split('\t');
+						if (parts.Length == 3)
+						{
+							result.Add(new LocalNotification()
+							{
+								fireDate = new DateTime(long.Parse(parts[0]), DateTimeKind.Local),
+								alertAction = Unescape(parts[1]),
+								alertBody = Unescape(parts[2])
+							});
+						}
+					}
+				}
+				return result.ToArray();
+			}
+		}
+
+		public static void RegisterForNotifications(NotificationType notificationTypes)
+		{
+			enabledNotificationTypes = notificationTypes;
+		}
+
+		public static void ScheduleLocalNotification(LocalNotification notification)
+		{
+			File.AppendAllText(FilePath, notification.fireDate.Ticks + "\t" + Escape(notification.alertAction) + "\t" + Escape(notification.alertBody) + "\n");
+			int delay = (int)Math.Round((notification.fireDate - DateTime.Now).TotalSeconds);
+			Console.WriteLine("[notification scheduled] " + notification.alertAction + ": " + notification.alertBody + " (in " + delay + " s)");
+		}
+
+		public static void CancelAllLocalNotifications()
+		{
+			int count = scheduledLocalNotifications.Length;
+			if (count > 0)
+			{
+				File.Delete(FilePath);
+				Console.WriteLine("[notifications cancelled] " + count);
+			}
+		}
+
+		/// <summary>
+		/// Clears the notifications already delivered; the stand-in delivers none.
+		/// </summary>
+		public static void ClearLocalNotifications()
+		{
+		}
+
+		private static string Escape(string value)
+		{
+			return (value ?? string.Empty).Replace("\\", "\\\\").Replace("\n", "\\n").Replace("\t", "\\t");
+		}
+
+		private static string Unescape(string value)
+		{
+			return value.Replace("\\t", "\t").Replace("\\n", "\n").Replace("\\\\", "\\");
+		}
+	}
+}
