@@ -212,6 +212,11 @@ public static class Program
 				+ (label != null && label.text.Length > 0 ? " \"" + label.text.Replace("\n", " ") + "\"" : string.Empty)
 				+ (button.interactable ? string.Empty : " (not interactable)"));
 		}
+		foreach (Component timeLine in Active<UiTimeLine>().Cast<Component>().Concat(Active<UiQuestTimeLine>()))
+		{
+			Image image = SceneBuilder.Get<Image>(timeLine, "image") ?? SceneBuilder.Get<Image>(timeLine, "timelineImage");
+			Console.WriteLine(timeLine.name + ": " + Math.Round(image.rectTransform.sizeDelta.x / Scenes.TIME_LINE_WIDTH * 100) + "%");
+		}
 		foreach (Slider slider in Active<Slider>())
 		{
 			Console.WriteLine(slider.name + " = " + slider.value.ToString(CultureInfo.InvariantCulture));

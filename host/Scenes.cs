@@ -10,6 +10,11 @@ using static SceneBuilder;
 /// </summary>
 public static class Scenes
 {
+	/// <summary>
+	/// Full width of the time lines' image.
+	/// </summary>
+	public const float TIME_LINE_WIDTH = 480;
+
 	public static void Register()
 	{
 		Lengths["dailyRewardsItems"] = DailyRewardsWindow.DAY_MAX;
@@ -187,7 +192,7 @@ public static class Scenes
 		SetPopUpPrefabs(questInterface);
 		Fill(questInterface);
 		ScoreText(Get<UiScore>(questInterface, "uiScore"));
-		GetIn<Image>(questInterface, "uiTimeLine", "timelineImage").rectTransform.sizeDelta = new Vector2(480, 20);
+		GetIn<Image>(questInterface, "uiTimeLine", "timelineImage").rectTransform.sizeDelta = new Vector2(TIME_LINE_WIDTH, 20);
 		ClickIn(questInterface, "questPlayPage", "pauseButton", "OnClickPauseButton");
 
 		QuestTaskWindow taskWindow = Get<QuestTaskWindow>(questInterface, "questTaskWindow");
@@ -247,7 +252,7 @@ public static class Scenes
 		Lengths["liderboardPanels"] = 3;
 		Fill(gameInterface);
 		ScoreText(Get<UiScore>(gameInterface, "uiScore"));
-		GetIn<Image>(gameInterface, "uiTimeLine", "image").rectTransform.sizeDelta = new Vector2(480, 20);
+		GetIn<Image>(gameInterface, "uiTimeLine", "image").rectTransform.sizeDelta = new Vector2(TIME_LINE_WIDTH, 20);
 		ClickIn(gameInterface, "gamePlayPage", "pauseButton", "OnClickPauseButton");
 
 		GamePauseWindow pauseWindow = Get<GamePauseWindow>(gameInterface, "gamePauseWindow");
@@ -282,7 +287,7 @@ public static class Scenes
 		SetPopUpPrefabs(tutorialInterface);
 		Fill(tutorialInterface);
 		ScoreText(Get<UiScore>(tutorialInterface, "uiScore"));
-		GetIn<Image>(tutorialInterface, "uiTimeLine", "image").rectTransform.sizeDelta = new Vector2(480, 20);
+		GetIn<Image>(tutorialInterface, "uiTimeLine", "image").rectTransform.sizeDelta = new Vector2(TIME_LINE_WIDTH, 20);
 	}
 
 	//--------------------------------------------------------------------------
