@@ -212,6 +212,13 @@ public static class Program
 				+ (label != null && label.text.Length > 0 ? " \"" + label.text.Replace("\n", " ") + "\"" : string.Empty)
 				+ (button.interactable ? string.Empty : " (not interactable)"));
 		}
+		foreach (Image image in Active<Image>())
+		{
+			if (image.sprite != null)
+			{
+				Console.WriteLine(image.name + " = " + image.sprite.name);
+			}
+		}
 		foreach (Component timeLine in Active<UiTimeLine>().Cast<Component>().Concat(Active<UiQuestTimeLine>()))
 		{
 			Image image = SceneBuilder.Get<Image>(timeLine, "image") ?? SceneBuilder.Get<Image>(timeLine, "timelineImage");

@@ -477,7 +477,7 @@ public class QuestControl : MonoBehaviour
         if (isTutorial)
         {
             gameState = E_GameState.Pause;
-        } else if (questInterface.QuestPage == E_QuestPage.BoostSelect)
+        } else if (questInterface.QuestPage == E_QuestPage.Play)
         {
             gameState = E_GameState.Play;
         }
