@@ -60,18 +60,17 @@ public static class Program
 	}
 
 	/// <summary>
-	/// Runs that much game time in frames of 1/30 s. Each frame waits for the requests of the one
-	/// before, and the answers still out at the end are let in too, so a run repeats.
+	/// Runs that much game time in frames of 1/30 s. The requests made up to the end of a frame are
+	/// answered before the next one, never sooner, so a run repeats.
 	/// </summary>
 	static void Wait(float seconds)
 	{
 		int frames = (int)Math.Round(seconds / Engine.FRAME_TIME);
 		for (int i = 0; i < frames && !Application.isQuitRequested; i++)
 		{
-			Engine.SettleRequests(REQUEST_WAIT);
 			Engine.Frame();
+			Engine.SettleRequests(REQUEST_WAIT);
 		}
-		Engine.SettleRequests(REQUEST_WAIT);
 	}
 
 	static void Key(string key)
@@ -202,7 +201,9 @@ public static class Program
 		{
 			if (!string.IsNullOrEmpty(text.text) && text.GetComponent<Button>() == null && (text.transform.parent == null || text.transform.parent.GetComponent<Button>() == null))
 			{
-				Console.WriteLine(text.name + ": " + text.text.Replace("\n", " "));
+				Color c = text.color;
+				string color = c.r == 1 && c.g == 1 && c.b == 1 ? string.Empty : string.Format(" (#{0:X2}{1:X2}{2:X2})", (int)Math.Round(c.r * 255), (int)Math.Round(c.g * 255), (int)Math.Round(c.b * 255));
+				Console.WriteLine(text.name + ": " + text.text.Replace("\n", " ") + color);
 			}
 		}
 		foreach (Button button in Active<Button>())

@@ -276,7 +276,7 @@ public class QuestTests
 			}
 			string end = StageEnd(game);
 			Assert.Contains("text: Stage finished", end);
-			Assert.Matches(@"text: Unused step time bonus \(\d+\)\ntopText: -\d+ seconds", end);
+			Assert.Matches(@"text: Unused step time bonus \(\d+\) \(#FF0000\)\ntopText: -\d+ seconds", end);
 		}
 	}
 
