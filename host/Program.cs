@@ -233,6 +233,15 @@ public static class Program
 		{
 			Console.WriteLine(field.name + " = \"" + field.text + "\"");
 		}
+		foreach (AudioSource source in Active<AudioSource>())
+		{
+			Console.WriteLine("audio: " + (source.clip != null ? source.clip.name : "-") + " volume " + source.volume.ToString(CultureInfo.InvariantCulture)
+				+ (source.mute ? " muted" : string.Empty) + (source.loop ? " loop" : string.Empty) + (source.isPlaying ? " playing" : string.Empty));
+		}
+		if (Camera.main != null)
+		{
+			Console.WriteLine("camera: orthographic size " + Camera.main.orthographicSize.ToString(CultureInfo.InvariantCulture) + ", screen scale " + CameraControl.screenScale.ToString(CultureInfo.InvariantCulture));
+		}
 		foreach (string label in GUI.LastFrameLabels)
 		{
 			Console.WriteLine("gui: " + label);

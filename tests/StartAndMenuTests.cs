@@ -69,7 +69,7 @@ screen
 click leaderboardPage/backButton
 wait 1
 click storeButton
-wait 1
+wait 2
 screen
 click storePage/backButton
 wait 1

@@ -18,6 +18,7 @@ namespace UnityEngine
 		private static readonly List<GameObject> objects = new List<GameObject>();
 		private static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		private static readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
+		private static readonly List<KeyValuePair<double, Action>> delayed = new List<KeyValuePair<double, Action>>();
 		private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		private static readonly Assembly engineAssembly = typeof(Engine).Assembly;
 		private static int building;
@@ -129,6 +130,11 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			RunPosted();
+			foreach (KeyValuePair<double, Action> due in delayed.FindAll(pair => pair.Key <= Time.timeAsDouble + 1e-6))
+			{
+				delayed.Remove(due);
+				Guard(due.Value);
+			}
 			SceneManagement.SceneManager.LoadPending();
 
 			GameObject[] snapshot = LiveObjects();
@@ -222,6 +228,14 @@ namespace UnityEngine
 		public static void Post(Action action)
 		{
 			posted.Enqueue(action);
+		}
+
+		/// <summary>
+		/// Runs the action on the frame thread once that much game time has passed.
+		/// </summary>
+		internal static void PostAfter(float seconds, Action action)
+		{
+			delayed.Add(new KeyValuePair<double, Action>(Time.timeAsDouble + seconds, action));
 		}
 
 		internal static void BeginRequest()
@@ -838,6 +852,7 @@ namespace UnityEngine
 			}
 			objects.Clear();
 			coroutines.Clear();
+			delayed.Clear();
 			Action action;
 			while (posted.TryDequeue(out action))
 			{

@@ -1,5 +1,5 @@
 // Stand-in for Unity IAP (an app store is not rebuilt). The store initializes with the builder's
-// products and answers every purchase unpaid (OnPurchaseFailed); only a test may set it to
+// products a second after it is asked and answers every purchase unpaid (OnPurchaseFailed); only a test may set it to
 // approve, which then calls ProcessPurchase.
 using System;
 using System.Collections;
@@ -199,10 +199,13 @@ namespace UnityEngine.Purchasing
 		/// </summary>
 		internal static bool approvePurchases;
 
+		/// <summary>
+		/// The store answers a second later, as a store that connects does.
+		/// </summary>
 		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
 		{
 			StandInStore store = new StandInStore(listener, builder.products);
-			Engine.Post(() => listener.OnInitialized(store, store));
+			Engine.PostAfter(1f, () => listener.OnInitialized(store, store));
 		}
 	}
 
