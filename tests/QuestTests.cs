@@ -280,47 +280,21 @@ public class QuestTests
 		}
 	}
 
+	/// <summary>
+	/// Opens quest 2 from the map and starts it with the boost of that button.
+	/// </summary>
+	private static string Boosted(int boost)
+	{
+		return "click questItems1\nwait 3\nclick nextButton\nwait 1\nclick boostButton" + boost + "\nclick boostSelectWindow/okButton\n";
+	}
+
 	[Fact]
 	public void BoostsAddStepsAddTimeOrRemoveAColourAndSpendOneEach()
 	{
 		using (GameRun run = QuestOpen(1))
 		{
-			string output = run.Run(TO_MAP + @"
-click questItems1
-wait 3
-click nextButton
-wait 1
-click boostButton0
-click boostSelectWindow/okButton
-wait 4
-screen
-click pauseButton
-click menuButton
-wait 3
-click MessageWindow/okButton
-click questItems1
-wait 3
-click nextButton
-wait 1
-click boostButton2
-click boostSelectWindow/okButton
-wait 4
-screen
-click pauseButton
-click menuButton
-wait 3
-click MessageWindow/okButton
-click questItems1
-wait 3
-click nextButton
-wait 1
-click boostButton1
-click boostSelectWindow/okButton
-wait 126
-screen
-wait 30
-screen
-");
+			string back = "click pauseButton\nclick menuButton\nwait 3\nclick MessageWindow/okButton\n";
+			string output = run.Run(TO_MAP + "\n" + Boosted(0) + "wait 4\nscreen\n" + back + Boosted(2) + "wait 4\nscreen\n" + back + Boosted(1) + "wait 126\nscreen\nwait 30\nscreen\n");
 			Assert.Contains("stepsText: 0/23", GameRun.After(output, "screen"));
 			string color = GameRun.After(output, "screen", 2);
 			Assert.Contains("colours: 0 1 2 3 4 5 6 7#", color);

@@ -20,8 +20,6 @@ public class UniWebView : MonoBehaviour
 
 	public string currentUrl { get; private set; }
 
-	public bool isVisible { get; private set; }
-
 	public void Load(string url)
 	{
 		currentUrl = url;
@@ -59,18 +57,11 @@ public class UniWebView : MonoBehaviour
 		});
 	}
 
+	/// <summary>
+	/// Nothing is drawn; the transition ends at once.
+	/// </summary>
 	public void Show(bool fade = false, UniWebViewTransitionEdge direction = UniWebViewTransitionEdge.None, float duration = 0.4f, Action finishAction = null)
 	{
-		isVisible = true;
-		if (finishAction != null)
-		{
-			Engine.Post(finishAction);
-		}
-	}
-
-	public void Hide(bool fade = false, UniWebViewTransitionEdge direction = UniWebViewTransitionEdge.None, float duration = 0.4f, Action finishAction = null)
-	{
-		isVisible = false;
 		if (finishAction != null)
 		{
 			Engine.Post(finishAction);

@@ -148,11 +148,6 @@ namespace UnityEngine
 			PlayClip(runtimeAnimatorController != null ? runtimeAnimatorController.Find(stateNameHash) : null);
 		}
 
-		public void Play(string stateName)
-		{
-			Play(StringToHash(stateName));
-		}
-
 		public void PlayInFixedTime(int stateNameHash)
 		{
 			Play(stateNameHash);
@@ -166,18 +161,6 @@ namespace UnityEngine
 		public void SetBool(string name, bool value)
 		{
 			parameters[name] = value;
-		}
-
-		public int GetInteger(string name)
-		{
-			object value;
-			return parameters.TryGetValue(name, out value) ? (int)value : 0;
-		}
-
-		public bool GetBool(string name)
-		{
-			object value;
-			return parameters.TryGetValue(name, out value) && (bool)value;
 		}
 
 		protected override AnimationClip DefaultClip

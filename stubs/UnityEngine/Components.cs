@@ -40,7 +40,6 @@ namespace UnityEngine
 	public sealed class SpriteRenderer : Component
 	{
 		public Sprite sprite;
-		public Color color = Color.white;
 	}
 
 	public sealed class Camera : Behaviour
@@ -80,8 +79,8 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Keeps what it is told: clip, volume, mute, loop and whether it plays. One-shot sounds are
-	/// counted, not kept.
+	/// Keeps what it is told: clip, volume, mute, loop and whether it plays. Nothing is heard, so a
+	/// one-shot sound leaves nothing behind.
 	/// </summary>
 	public sealed class AudioSource : Behaviour
 	{
@@ -94,10 +93,6 @@ namespace UnityEngine
 		private bool playing;
 
 		public bool isPlaying { get { return playing; } }
-
-		public AudioClip lastOneShot { get; private set; }
-
-		public int oneShotCount { get; private set; }
 
 		public void Play()
 		{
@@ -116,8 +111,6 @@ namespace UnityEngine
 
 		public void PlayOneShot(AudioClip clip)
 		{
-			lastOneShot = clip;
-			oneShotCount++;
 		}
 	}
 }

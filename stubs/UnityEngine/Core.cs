@@ -283,11 +283,6 @@ namespace UnityEngine
 			Set(key, STRING, value ?? string.Empty);
 		}
 
-		public static bool HasKey(string key)
-		{
-			return Values.ContainsKey(key);
-		}
-
 		public static void DeleteAll()
 		{
 			Values.Clear();

@@ -119,11 +119,6 @@ namespace UnityEngine
 			return result.ToArray();
 		}
 
-		public static int SceneOf(GameObject gameObject)
-		{
-			return gameObject.transform.root.gameObject.scene;
-		}
-
 		//--------------------------------------------------------------------------
 		// Frames
 

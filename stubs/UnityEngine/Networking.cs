@@ -45,37 +45,19 @@ namespace UnityEngine
 			Engine.BeginRequest();
 			Task.Run(async () =>
 			{
-				string body = null;
-				string failure = null;
 				try
 				{
-					HttpResponseMessage response = await Net.Client.GetAsync(Engine.ServerUrl(url));
-					body = await response.Content.ReadAsStringAsync();
-					if (!response.IsSuccessStatusCode)
-					{
-						failure = (int)response.StatusCode + " " + response.ReasonPhrase;
-					}
+					await Net.Client.GetByteArrayAsync(Engine.ServerUrl(url));
 				}
 				catch (Exception ex)
 				{
-					failure = ex.Message;
+					Debug.Log("WWW " + url + " failed: " + ex.Message);
 				}
-				Engine.EndRequest(() =>
-				{
-					text = body ?? string.Empty;
-					error = failure;
-					done = true;
-				});
+				Engine.EndRequest(() => done = true);
 			});
 		}
 
 		public string url { get; private set; }
-
-		public bool isDone { get { return done; } }
-
-		public string text { get; private set; }
-
-		public string error { get; private set; }
 
 		public Texture2D texture { get { return new Texture2D(url); } }
 

@@ -211,11 +211,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component[] GetComponents()
-		{
-			return components.ToArray();
-		}
-
 		/// <summary>
 		/// Searches this object, then its children depth first. Unlike Unity, inactive children are
 		/// searched too.
@@ -364,22 +359,12 @@ namespace UnityEngine
 			Engine.StopCoroutines(this, routine);
 		}
 
-		public void StopCoroutine(Coroutine routine)
-		{
-			Engine.StopCoroutine(routine);
-		}
-
 		/// <summary>
 		/// Only coroutines started by method name stop this way, and the stand-in starts none by
 		/// name, so there is nothing to stop.
 		/// </summary>
 		public void StopCoroutine(string methodName)
 		{
-		}
-
-		public void StopAllCoroutines()
-		{
-			Engine.StopCoroutines(this, null);
 		}
 	}
 
@@ -411,13 +396,6 @@ namespace UnityEngine
 		public Transform root
 		{
 			get { return parentTransform == null ? this : parentTransform.root; }
-		}
-
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index)
-		{
-			return children[index];
 		}
 
 		public IEnumerator GetEnumerator()

@@ -114,8 +114,6 @@ namespace UnityEngine.Purchasing
 		}
 
 		public ProductDefinition definition { get; private set; }
-
-		public bool availableToPurchase { get { return true; } }
 	}
 
 	public class ProductCollection
@@ -129,8 +127,6 @@ namespace UnityEngine.Purchasing
 				products.Add(new Product(definition));
 			}
 		}
-
-		public Product[] all { get { return products.ToArray(); } }
 
 		public Product WithID(string id)
 		{

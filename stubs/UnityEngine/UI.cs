@@ -5,14 +5,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
-	public delegate void UnityAction();
-
-	public delegate void UnityAction<T0>(T0 arg0);
-
 	/// <summary>
-	/// Persistent calls are the ones a scene wires (target and method name, with an optional
-	/// argument); Instantiate copies them and points them at the copies. Listeners added at run
-	/// time are not copied.
+	/// Holds the calls a scene wires (target and method name, with an optional argument);
+	/// Instantiate copies them and points them at the copies.
 	/// </summary>
 	public abstract class UnityEventBase
 	{
@@ -78,49 +73,17 @@ namespace UnityEngine.Events
 
 	public class UnityEvent : UnityEventBase
 	{
-		private readonly List<UnityAction> listeners = new List<UnityAction>();
-
-		public void AddListener(UnityAction call)
-		{
-			listeners.Add(call);
-		}
-
-		public void RemoveListener(UnityAction call)
-		{
-			listeners.Remove(call);
-		}
-
 		public void Invoke()
 		{
 			InvokePersistent(null, false);
-			foreach (UnityAction listener in listeners.ToArray())
-			{
-				Engine.Guard(() => listener());
-			}
 		}
 	}
 
 	public class UnityEvent<T0> : UnityEventBase
 	{
-		private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-
-		public void AddListener(UnityAction<T0> call)
-		{
-			listeners.Add(call);
-		}
-
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			listeners.Remove(call);
-		}
-
 		public void Invoke(T0 arg0)
 		{
 			InvokePersistent(arg0, true);
-			foreach (UnityAction<T0> listener in listeners.ToArray())
-			{
-				Engine.Guard(() => listener(arg0));
-			}
 		}
 	}
 }

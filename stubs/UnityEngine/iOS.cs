@@ -22,9 +22,7 @@ namespace UnityEngine.iOS
 		public string alertAction;
 		public string alertBody;
 		public DateTime fireDate;
-		public int applicationIconBadgeNumber;
 		public bool hasAction;
-		public string soundName;
 		public IDictionary userInfo;
 	}
 

@@ -56,8 +56,6 @@ namespace HTTP
 		/// </summary>
 		public Response response { get; private set; }
 
-		public bool isDone { get; private set; }
-
 		public void Send(Action<Request> callback)
 		{
 			HttpRequestMessage message = new HttpRequestMessage(new HttpMethod(method.ToUpperInvariant()), Engine.ServerUrl(uri));
@@ -81,7 +79,6 @@ namespace HTTP
 				Engine.EndRequest(() =>
 				{
 					response = result;
-					isDone = true;
 					if (callback != null)
 					{
 						callback(this);
