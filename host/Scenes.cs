@@ -189,9 +189,12 @@ public static class Scenes
 		Get<Animator>(boostAnimation, "animator").runtimeAnimatorController = Controller("BoostAnimation", Clip("Show", 1.5f, "OnEndAnimation"));
 		boostAnimation.gameObject.SetActive(false);
 
+		// The score counter writes into the score text, which goal tasks fill with their count.
+		Text scoreText = Add<Text>(quest, "scoreText");
+		Set(questInterface, "scoreText", scoreText);
+		Set(questInterface, "uiScore", scoreText.gameObject.AddComponent<UiScore>());
 		SetPopUpPrefabs(questInterface);
 		Fill(questInterface);
-		ScoreText(Get<UiScore>(questInterface, "uiScore"));
 		GetIn<Image>(questInterface, "uiTimeLine", "timelineImage").rectTransform.sizeDelta = new Vector2(TIME_LINE_WIDTH, 20);
 		ClickIn(questInterface, "questPlayPage", "pauseButton", "OnClickPauseButton");
 
