@@ -221,6 +221,7 @@ public static class Scenes
 		for (int i = 0; i < stars.Length; i++)
 		{
 			Set(stars[i], "starIndex", i);
+			stars[i].gameObject.AddComponent<Image>().sprite = new Sprite("star");
 			Get<Animator>(stars[i], "animator").runtimeAnimatorController = DefaultController("Star", new AnimationClip("Show", 0.6f,
 				new AnimationEvent(0.2f, "OnPlaySound"), new AnimationEvent(0.6f, "OnEndAnimation")));
 		}

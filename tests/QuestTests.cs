@@ -78,7 +78,9 @@ public class QuestTests
 				Assert.Contains("window: questWinWindow", screen);
 				Assert.Contains("titleText: Quest complete", screen);
 
-				map = game.Send("wait 3", "click questWinWindow/nextButton", "wait 4", "click MessageWindow/okButton", "wait 1", "screen");
+				screen = game.Send("wait 3", "screen");
+				Assert.Contains("starControls0 = star", screen);
+				map = game.Send("click questWinWindow/nextButton", "wait 4", "click MessageWindow/okButton", "wait 1", "screen");
 				Assert.Contains("page: questPage", map);
 				Assert.Contains("[questPage/questItems0]\n", map);
 				Assert.Contains("[questPage/questItems1] \"2\"", map);
