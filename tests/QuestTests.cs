@@ -138,28 +138,30 @@ public class QuestTests
 		}
 	}
 
+	/// <summary>
+	/// White may be pressed once a stage in quest 14, and red must end each board in quest 17:
+	/// pressing the colour whenever it takes something breaks both.
+	/// </summary>
 	[Fact]
-	public void PressOneColorPerStageLosesOnTheSecondPressOfThatColour()
+	public void ColourRulesLoseTheQuestWhenBroken()
 	{
-		using (GameRun run = QuestOpen(13))
-		using (GameSession game = new GameSession(run))
+		foreach (Tuple<int, char, string> rule in new[]
 		{
-			Start(game, 13);
-			string screen = game.Play(GameSession.Prefer('2'), Ended);
-			Assert.Contains("descriptionText: You used the white color more than once in the stage", screen);
-			Assert.Equal(2, Regex.Matches(game.Log.ToString(), "> click ColorButton_2").Count);
-		}
-	}
-
-	[Fact]
-	public void EndStageLastColorLosesWhenTheBoardEndsOnAnotherColour()
-	{
-		using (GameRun run = QuestOpen(16))
-		using (GameSession game = new GameSession(run))
+			Tuple.Create(13, '2', "You used the white color more than once in the stage"),
+			Tuple.Create(16, '0', "You finished the stage not with red color")
+		})
 		{
-			Start(game, 16);
-			string screen = game.Play(GameSession.Prefer('0'), Ended);
-			Assert.Contains("descriptionText: You finished the stage not with red color", screen);
+			using (GameRun run = QuestOpen(rule.Item1))
+			using (GameSession game = new GameSession(run))
+			{
+				Start(game, rule.Item1);
+				string screen = game.Play(GameSession.Prefer(rule.Item2), Ended);
+				Assert.Contains("descriptionText: " + rule.Item3, screen);
+				if (rule.Item1 == 13)
+				{
+					Assert.Equal(2, Regex.Matches(game.Log.ToString(), "> click ColorButton_2").Count);
+				}
+			}
 		}
 	}
 
