@@ -15,6 +15,7 @@ using Xunit;
 public sealed class OnlineTests : IDisposable
 {
 	private const string REGISTER = "click MessageWindow/okButton\nwait 1\ntype loginInputField bob\nclick loginWindow/okButton\nwait 2\n";
+	private const string TO_SETTINGS = REGISTER + "click DailyRewardsWindow/backButton\nwait 1\nclick settingsButton\nwait 1\n";
 	private readonly string url;
 	private readonly Server server;
 
@@ -111,11 +112,7 @@ screen
 	{
 		using (GameRun run = new GameRun(url, "Russian"))
 		{
-			string output = run.Run(REGISTER + @"
-click DailyRewardsWindow/backButton
-wait 1
-click settingsButton
-wait 1
+			string output = run.Run(TO_SETTINGS + @"
 screen
 click settingsPage/loginVkButton
 wait 1
@@ -149,11 +146,7 @@ screen
 		User account = FacebookAccount();
 		using (GameRun run = new GameRun(url))
 		{
-			string output = run.Run(REGISTER + @"
-click DailyRewardsWindow/backButton
-wait 1
-click settingsButton
-wait 1
+			string output = run.Run(TO_SETTINGS + @"
 click settingsPage/loginFbButton
 wait 1
 screen

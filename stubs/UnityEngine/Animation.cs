@@ -74,11 +74,6 @@ namespace UnityEngine
 		[NonSerialized]
 		private int nextEvent;
 
-		/// <summary>
-		/// The clip being played, or null.
-		/// </summary>
-		public AnimationClip CurrentClip { get { return current; } }
-
 		protected void PlayClip(AnimationClip clip)
 		{
 			current = clip;

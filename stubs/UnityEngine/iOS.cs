@@ -33,8 +33,6 @@ namespace UnityEngine.iOS
 			get { return Path.Combine(Application.persistentDataPath, "notifications.txt"); }
 		}
 
-		public static NotificationType enabledNotificationTypes { get; private set; }
-
 		public static LocalNotification[] scheduledLocalNotifications
 		{
 			get
@@ -60,9 +58,11 @@ namespace UnityEngine.iOS
 			}
 		}
 
+		/// <summary>
+		/// The device stand-in allows every kind of notification, so there is nothing to ask.
+		/// </summary>
 		public static void RegisterForNotifications(NotificationType notificationTypes)
 		{
-			enabledNotificationTypes = notificationTypes;
 		}
 
 		public static void ScheduleLocalNotification(LocalNotification notification)
