@@ -74,7 +74,7 @@ public class DailyRewardsWindow : Window
 
             Show();
         }
-        else if (DateTime.UtcNow.Date >= LastDateTime.AddDays(1))
+        else if (DateTime.UtcNow.Date >= LastDateTime.AddDays(1) && Day < DAY_MAX - 1)
         {
             LastDateTime = System.DateTime.UtcNow.Date;
             Day++;

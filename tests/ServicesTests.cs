@@ -155,6 +155,22 @@ screen
 	}
 
 	[Fact]
+	public void ADayPastTheCalendarsLastCellGrantsNothingUntilTheNextCycle()
+	{
+		using (GameRun run = SignedIn())
+		{
+			run.SetPref("int", "daily_rewards_day", "24");
+			run.SetPref("string", "daily_rewards_last_date", DateTime.UtcNow.Date.AddDays(-1).Ticks.ToString());
+			run.SetPref("int", "statistic_games_played_count", "5");
+			string output = run.Run("wait 2.5\nscreen\n");
+			Assert.DoesNotContain("DailyRewardsWindow", output);
+			Assert.DoesNotMatch("boost|energy", run.Prefs);
+			Assert.Contains("int daily_rewards_day=24\n", run.Prefs);
+			Assert.Contains("messageText: Join our facebook group", output);
+		}
+	}
+
+	[Fact]
 	public void SettingsChangeTheAudioAndAreKeptAcrossStarts()
 	{
 		using (GameRun run = new GameRun())
