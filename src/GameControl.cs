@@ -282,6 +282,8 @@ public class GameControl : MonoBehaviour
         chipManager.Chips[chipIndex].BonusType = bonusType;
 
         chipManager.OpenChips();
+        // The start cell is the player's from the start, so it is taken at once.
+        grid.GetChip(userStartChipPos).Close();
     }
 
     public void OnClickColorButton(E_ColorType colorType)

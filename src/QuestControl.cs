@@ -648,6 +648,8 @@ public class QuestControl : MonoBehaviour
         }
 
         chipManager.OpenChips();
+        // The start cell is the player's from the start, so it is taken at once.
+        grid.GetChip(userStartChipPos).Close();
     }
 
     IEnumerator EndStage(float wait)

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -155,6 +156,37 @@ screen
 			string dropped = run.Run(TO_CLASSIC.Replace("wait 3", "wait 1") + "\nclick MessageWindow/cancelButton\nwait 3\nscreen\n");
 			Assert.Contains("stepsText: 0/21", GameRun.After(dropped, "screen"));
 			Assert.False(File.Exists(Path.Combine(run.DataPath, "save.dat")));
+		}
+	}
+
+	[Fact]
+	public void TheStartStoneIsTakenFromTheStartSoABonusDoesNotCountItAgain()
+	{
+		// This seed deals a line bonus on the top row that colour 2 reaches on the first move.
+		using (GameRun run = new GameRun(seed: 131))
+		{
+			run.SetPref("int", "is_tutorial_complete", "1");
+			string screen = run.Run(TO_CLASSIC + "\nclick ColorButton_2\nwait 1\nscreen\n");
+			Assert.Contains("#V", screen);
+			Assert.Equal(10 * (GameSession.Board(screen).Sum(row => row.Count(cell => cell.StartsWith("#"))) - 1), Number(screen, "uiScore"));
+		}
+	}
+
+	[Fact]
+	public void AGameSavedBeforeItsFirstMoveContinuesFromTheStartStone()
+	{
+		using (GameRun run = new GameRun())
+		{
+			run.SetPref("int", "is_tutorial_complete", "1");
+			run.Run(TO_CLASSIC + "\npause\n");
+			using (GameSession game = new GameSession(run))
+			{
+				game.Send(TO_CLASSIC.Replace("wait 3", "wait 1").Split('\n'));
+				string screen = game.Send("click MessageWindow/okButton", "wait 3", "screen");
+				screen = game.Send("click ColorButton_" + GameSession.Choose(GameSession.Board(screen), screen), "wait 1", "screen");
+				Assert.Contains("stepsText: 1/21", screen);
+				Assert.True(Number(screen, "uiScore") > 0);
+			}
 		}
 	}
 
