@@ -1,6 +1,6 @@
 public enum E_GameState
 {
-	Play = 0,
 	Pause,
+	Play,
 	End
 }

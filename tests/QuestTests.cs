@@ -143,6 +143,16 @@ public class QuestTests
 	/// pressing the colour whenever it takes something breaks both.
 	/// </summary>
 	[Fact]
+	public void TheClockWaitsForTheTaskWindowAndTheBoostChoice()
+	{
+		using (GameRun run = QuestOpen(1))
+		{
+			string output = run.Run(TO_MAP + "\nclick questItems1\nwait 30\nclick nextButton\nwait 1\nclick cancelButton\nwait 0.1\nscreen\n");
+			Assert.Contains("uiTimeLine: 100%", GameRun.After(output, "screen"));
+		}
+	}
+
+	[Fact]
 	public void ColourRulesLoseTheQuestWhenBroken()
 	{
 		foreach (Tuple<int, char, string> rule in new[]
