@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
+using System.Threading;
 using GameServer;
 using Xunit;
 
@@ -161,19 +162,24 @@ screen
 	}
 
 	[Fact]
-	public void ExpiredSessionIsRenewedThroughTheSameAccount()
+	public void AnExpiredSocialTokenFailsTheLadderAndIsRenewedThroughTheSameAccount()
 	{
-		User account = FacebookAccount();
+		server.Dispose();
+		using (Server expiring = new Server(url + "/", TimeSpan.FromSeconds(1)))
 		using (GameRun run = new GameRun(url))
 		{
-			run.SetPref("string", "session_key", account.sessionKey);
-			run.SetPref("int", "is_access_token_valid", "0");
-			run.SetPref("string", "daily_rewards_start_date", DateTime.UtcNow.Date.Ticks.ToString());
-			run.SetPref("string", "daily_rewards_last_date", DateTime.UtcNow.Date.Ticks.ToString());
+			run.SetPref("int", "is_tutorial_complete", "1");
+			run.Run("click MessageWindow/okButton\nwait 1\nclick loginWindow/loginFbButton\nwait 1\n");
+			string key = expiring.Users.All.Single().sessionKey;
+			Thread.Sleep(1500);
+			run.Run("click playButton\nwait 1\nclick classicButton\nwait 3\nclick ColorButton_0\nwait 126\n");
+			Assert.Contains("int is_access_token_valid=0\n", run.Prefs);
+
 			string output = run.Run("screen\nclick MessageWindow/okButton\nwait 1\nscreen\n");
 			Assert.Contains("messageText: Session key expired, please log in again", GameRun.After(output, "screen"));
 			Assert.DoesNotContain("window: MessageWindow", GameRun.After(output, "screen", 2));
 			Assert.Contains("int is_access_token_valid=1\n", run.Prefs);
+			Assert.Contains("string session_key=" + key + "\n", run.Prefs);
 		}
 	}
 

@@ -15,11 +15,12 @@ namespace GameServer
 	public sealed class Server : IDisposable
 	{
 		private readonly HttpListener listener = new HttpListener();
-		private readonly Users users = new Users();
+		private readonly Users users;
 		private readonly Task loop;
 
-		public Server(string prefix)
+		public Server(string prefix, TimeSpan? tokenLifetime = null)
 		{
+			users = new Users(tokenLifetime);
 			listener.Prefixes.Add(prefix.EndsWith("/") ? prefix : prefix + "/");
 			listener.Start();
 			loop = Task.Run(Listen);

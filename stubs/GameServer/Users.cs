@@ -15,6 +15,7 @@ namespace GameServer
 		public string photoUrl = string.Empty;
 		public int score;
 		public string sessionKey;
+		public DateTime tokenExpires = DateTime.MaxValue;
 		public readonly SortedSet<string> achievements = new SortedSet<string>(StringComparer.Ordinal);
 		public readonly SortedDictionary<int, int> quests = new SortedDictionary<int, int>();
 
@@ -35,6 +36,12 @@ namespace GameServer
 
 		private readonly List<User> users = new List<User>();
 		private readonly Dictionary<string, User> accounts = new Dictionary<string, User>();
+		private readonly TimeSpan? tokenLifetime;
+
+		public Users(TimeSpan? tokenLifetime = null)
+		{
+			this.tokenLifetime = tokenLifetime;
+		}
 
 		public IReadOnlyList<User> All { get { return users; } }
 
@@ -53,7 +60,8 @@ namespace GameServer
 		/// <summary>
 		/// The sign-in service: its one account of that provider signs in as the user it is linked
 		/// to. Given the session key of a user not yet linked, the account is linked to that user,
-		/// which takes the account's name; the first sign-in without one makes a new user.
+		/// which takes the account's name; the first sign-in without one makes a new user. Each
+		/// sign-in gives that user a new access token.
 		/// </summary>
 		public string SignIn(string provider, string sessionKey, out string error)
 		{
@@ -77,6 +85,10 @@ namespace GameServer
 					linked.name = provider == "vk" ? "VK Player" : "Facebook Player";
 				}
 				accounts[provider] = linked;
+			}
+			if (tokenLifetime.HasValue)
+			{
+				linked.tokenExpires = DateTime.UtcNow + tokenLifetime.Value;
 			}
 			return linked.sessionKey;
 		}
@@ -143,6 +155,11 @@ namespace GameServer
 					return Data(new Dictionary<string, object>() { { "users", Ladder().Select(Row).ToList() } });
 
 				case "users.getLocalLadder":
+					// Only the ladder checks the social network's access token behind the session.
+					if (user.tokenExpires <= DateTime.UtcNow)
+					{
+						return Error(UNAUTHORIZED, "User unauthorized");
+					}
 					List<User> ladder = Ladder();
 					int position = ladder.IndexOf(user);
 					return Data(new Dictionary<string, object>() { { "users", ladder.Skip(Math.Max(0, position - 1)).Take(position == 0 ? 2 : 3).Select(Row).ToList() } });
