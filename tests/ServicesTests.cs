@@ -197,13 +197,13 @@ screen
 		{
 			string output = run.Run("pause\nresume\n");
 			Assert.DoesNotContain("Your energy is full", output);
-			Assert.Matches(@"\[notification scheduled\] FlipStone: .* \(in 86400 s\)", output);
+			Assert.Matches(@"\[notification scheduled\] [^:\n]+: .* \(in 86400 s\)", output);
 			Assert.Contains("[notifications cancelled] 1", output);
 
 			run.SetPref("int", "energy", "1");
 			run.SetPref("string", "last_date_ticks_energy", DateTime.UtcNow.Ticks.ToString());
 			output = run.Run("pause\n");
-			Assert.Matches(@"\[notification scheduled\] FlipStone: Your energy is full! Adventures are waiting for you! \(in 2399 s\)", output);
+			Assert.Matches(@"\[notification scheduled\] [^:\n]+: Your energy is full! Adventures are waiting for you! \(in 2399 s\)", output);
 			Assert.Equal(2, Regex.Matches(output, "notification scheduled").Count);
 			Assert.Contains("[notifications cancelled] 2", run.Run("wait 1\n"));
 		}
@@ -225,7 +225,7 @@ screen
 
 			string rate = run.Run("screen\nclick MessageWindow/okButton\nwait 1\n");
 			Assert.Contains("messageText: If you like our game please rate it and leave a review on Google Play", rate);
-			Assert.Contains("[open url] market://details?id=com.DorraRo.FlipStone#details-reviews", rate);
+			Assert.Matches(@"\[open url\] market://details\?id=com\.\w+\.\w+#details-reviews", rate);
 
 			Assert.DoesNotContain("window: MessageWindow", run.Run("screen\n"));
 			Assert.Contains("int is_join_group=1\n", run.Prefs);

@@ -113,7 +113,7 @@ namespace UnityEngine
 				string path = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
 				if (string.IsNullOrEmpty(path))
 				{
-					path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "FlipStoneGame");
+					path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GameData");
 				}
 				Directory.CreateDirectory(path);
 				return path;
