@@ -38,7 +38,7 @@ namespace GameServer
 		private readonly Dictionary<string, User> accounts = new Dictionary<string, User>();
 		private readonly TimeSpan? tokenLifetime;
 
-		public Users(TimeSpan? tokenLifetime = null)
+		public Users(TimeSpan? tokenLifetime)
 		{
 			this.tokenLifetime = tokenLifetime;
 		}
