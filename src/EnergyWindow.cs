@@ -92,6 +92,7 @@ public class EnergyWindow : Window
             System.DateTime currentDate = System.DateTime.UtcNow;
             // The cooldown starts when the ad is requested, whatever its result.
             Player.LastDateAds = currentDate.Ticks;
+            videoButton.interactable = false;
 
             Advertisement.Show("rewardedVideo", new ShowOptions()
             {

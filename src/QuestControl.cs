@@ -30,6 +30,10 @@ public class QuestControl : MonoBehaviour
 
     bool isTutorial;
 
+    // Whether the energy of the current attempt is spent; it is not when the player left for the
+    // store from the energy window. Static, since the store is in another scene.
+    static bool isEnergySpent;
+
     List<Pos2> userChipPos = new List<Pos2>();
     List<Pos2> findChipPos = new List<Pos2>();
     List<Pos2> bonusChipPos = new List<Pos2>();
@@ -197,6 +201,13 @@ public class QuestControl : MonoBehaviour
 
     public void Restart()
     {
+        // A stage end still playing out belongs to the attempt that is left; a win or loss already
+        // decided still shows.
+        if (gameState != E_GameState.End)
+        {
+            StopAllCoroutines();
+        }
+
         AudioManager.Instance.PauseMusic(false);
 
         isTutorial = questTutorialControl.IsTutorial(quest.Index);
@@ -245,30 +256,36 @@ public class QuestControl : MonoBehaviour
 
         questInterface.SetTitle();
 
-        // Coming back from the store skips charging energy and goes straight to boost selection.
-        // Energy was already spent before the player left for the store.
+        // Coming back from the store goes straight to boost selection. Energy was already spent
+        // before the player left for the store, unless the player left from the energy window.
         if (MenuControl.targetMenuPage == E_MenuPage.Store)
         {
             MenuControl.targetMenuPage = E_MenuPage.None;
+            if (!isEnergySpent) Player.RemovEnregy();
+            isEnergySpent = true;
             questInterface.QuestPage = E_QuestPage.BoostSelect;
         }
         else if (Player.Energy > 0)
         {
             Player.RemovEnregy();
+            isEnergySpent = true;
             questInterface.QuestPage = E_QuestPage.Task;
         }
-        else
+        else if (!EnergyWindow.Instance.IsActive)
         {
-            // These handlers are added on every energy-less Restart and never removed here, so
-            // each later video or store click also runs the handlers added earlier. A reward
-            // grants 1 energy, and Restart then spends it at once.
+            isEnergySpent = false;
+            // The handlers are added only when the window is not open yet; hiding the window
+            // drops them. A reward grants 1 energy, and Restart then spends it at once.
             EnergyWindow.Instance.videoResultEvent += (bool isReward) =>
             {
-                Player.AddEnergy(1);
+                if (isReward)
+                {
+                    Player.AddEnergy(1);
 
-                Restart();
+                    Restart();
 
-                EnergyWindow.Instance.Hide();
+                    EnergyWindow.Instance.Hide();
+                }
             };
 
             EnergyWindow.Instance.clickStoreButtonEvent += () =>
@@ -1039,6 +1056,10 @@ public class QuestControl : MonoBehaviour
             if (player.Steps <= 17)
             {
                 player.Stage17StepsOrLessInRowCount++;
+            }
+            else
+            {
+                player.Stage17StepsOrLessInRowCount = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)0;
             }
 
             if (Player.Stage21StepsOrLessCount >= 100)

@@ -176,10 +176,10 @@ public class QuestPage : Page
 			QuestManager.Instance.CurrQuestIndex = index;
 			SceneControl.Instance.LoadScene(E_SceneID.Quest);
 		} 
-		else 
+		else if (!EnergyWindow.Instance.IsActive)
 		{			
-			// Handlers are added on every click with no energy and never removed, so they
-			// accumulate on the shared window.
+			// Handlers are added only when the shared window is not open yet; hiding the window
+			// drops them.
 			EnergyWindow.Instance.videoResultEvent += delegate(bool isReward) {
 				if(isReward){
 					Player.AddEnergy(1);

@@ -328,11 +328,14 @@ public class QuestTests
 		{
 			run.SetPref("int", "energy", "0");
 			run.SetPref("string", "last_date_ticks_energy", DateTime.UtcNow.Ticks.ToString());
+			// The quest tapped again while the window is open: one video still gives one energy.
 			string output = run.Run(TO_MAP + @"
 screen
 click questItems0
 wait 1
 screen
+click questItems0
+wait 1
 click videoButton
 wait 1
 screen
@@ -357,6 +360,48 @@ screen
 			run.SetPref("string", "last_date_ticks_energy", DateTime.UtcNow.Ticks.ToString());
 			string output = run.Run(TO_MAP + "\nclick questItems0\nwait 1\nclick storeButton\nwait 2\nscreen\n");
 			Assert.Contains("page: storePage", GameRun.After(output, "screen"));
+		}
+		using (GameRun run = QuestOpen(1))
+		{
+			// Restarted twice without energy, then to the store, where the group prompt gives
+			// energy, and back: the quest spends the energy it could not spend before.
+			run.SetPref("int", "energy", "1");
+			run.SetPref("string", "last_date_ticks_energy", DateTime.UtcNow.Ticks.ToString());
+			run.SetPref("string", "session_key", "0123456789abcdef0123456789abcdef");
+			run.SetPref("string", "daily_rewards_start_date", DateTime.UtcNow.Date.Ticks.ToString());
+			run.SetPref("string", "daily_rewards_last_date", DateTime.UtcNow.Date.Ticks.ToString());
+			run.SetPref("int", "statistic_games_played_count", "5");
+			string output = run.Run(TO_MAP.Replace("okButton", "closeButton") + @"
+click questItems1
+wait 3
+click nextButton
+wait 1
+click cancelButton
+wait 2
+click pauseButton
+wait 1
+click restartButton
+wait 1
+click MessageWindow/okButton
+wait 2
+click restartButton
+wait 1
+click MessageWindow/okButton
+wait 2
+click EnergyWindow/storeButton
+wait 3
+screen
+click MessageWindow/okButton
+wait 2
+click storePage/backButton
+wait 4
+screen
+");
+			string store = GameRun.After(output, "screen");
+			Assert.Contains("scenes: Main, Menu\n", store);
+			Assert.Contains("messageText: Join our facebook group and get 3 energy points", store);
+			Assert.Contains("window: boostSelectWindow", GameRun.After(output, "screen", 2));
+			Assert.Contains("int energy=2\n", run.Prefs);
 		}
 	}
 
