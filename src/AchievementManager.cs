@@ -106,7 +106,7 @@ public class AchievementManager : MonoBehaviour
 			WWWForm form = new WWWForm();
 			form.AddField("session_key", UserProfile.Instance.SessionKey);
 			form.AddField("achievments", achievementsStr);
-			HTTP.Request request = new HTTP.Request("post", "http://game-server.example/api.php?cmd=users.addAchievments", form);
+			HTTP.Request request = new HTTP.Request("post", "https://game-server.example/api.php?cmd=users.addAchievments", form);
 			request.Send((HTTP.Request req) =>
 			{
 				if(req.response != null && req.response.status == 200)

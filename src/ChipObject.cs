@@ -316,7 +316,7 @@ public class ChipObject : MonoBehaviour
 		yield return new WaitForSeconds(wait);
 		bonusGameObject.SetActive(true);
 		// Fixed-time play restarts the state from its beginning.
-		bonusAnimator.PlayInFixedTime(mineOverHash);
+		bonusAnimator.PlayInFixedTime(mineOverHash, -1, 0f);
 	}
 
 	/// <summary>

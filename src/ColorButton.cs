@@ -93,8 +93,8 @@ public class ColorButton : MonoBehaviour
 		if (isClose == true)
 		{
 			isClose = false;
-			animator.Play(unflipHash);
 			animator.enabled = true;
+			animator.Play(unflipHash);
 		}
 	}
 

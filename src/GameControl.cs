@@ -156,6 +156,13 @@ public class GameControl : MonoBehaviour
 
     public void Restart()
     {
+        // A stage end still playing out belongs to the game that is left; the advert after a game
+        // over still shows.
+        if (gameState != E_GameState.End)
+        {
+            StopAllCoroutines();
+        }
+
         AudioManager.Instance.PauseMusic(false);
 
         gameState = E_GameState.Play;
@@ -412,10 +419,14 @@ public class GameControl : MonoBehaviour
             if ((int)currPlayer.Steps <= 21) { Player.Stage21StepsOrLessCount++; }
             if ((int)currPlayer.Steps == 21) { Player.StageEqual21StepsCount++; }
 
-            // This in-row counter never resets on a slower stage here, only in Restart.
+            // This in-row counter starts again on a slower stage and in Restart.
             if ((int)currPlayer.Steps <= 17)
             {
                 currPlayer.Stage17StepsOrLessInRowCount++;
+            }
+            else
+            {
+                currPlayer.Stage17StepsOrLessInRowCount = 0;
             }
 
             if (Player.Stage21StepsOrLessCount >= 100) { AchievementManager.Instance.Complete(E_AchievementID.Disciple); }

@@ -129,6 +129,7 @@ public class LoginWindow : Window
         }
         else
         {
+            AudioManager.Instance.PauseMusic(false);
             MessageWindow.Instance.Show(errorMessage, true);
             WebViewControl.Destroy();
         }
@@ -161,6 +162,7 @@ public class LoginWindow : Window
 
             if (null == dict)
             {
+                MessageWindow.Instance.Show(LocalizationManager.Instance.checkInternetConnection, true);
                 return;
             }
             if (0 < (int)dict["code"])
@@ -254,6 +256,7 @@ public class LoginWindow : Window
 
             if (null == dict)
             {
+                MessageWindow.Instance.Show(LocalizationManager.Instance.checkInternetConnection, true);
                 return;
             }
             if (0 < (int)dict["code"])

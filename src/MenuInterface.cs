@@ -38,8 +38,8 @@ public class MenuInterface : MonoBehaviour
 			if (menuPage == value)
 				return;
 
-			// Several fades can run at once if pages change quickly, since nothing stops an
-			// earlier coroutine.
+			// An earlier fade still running is stopped, so only one fade runs at a time.
+			StopAllCoroutines();
 			StartCoroutine(ShowNextPage(value));
 		}
 		get

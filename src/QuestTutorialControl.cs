@@ -300,7 +300,9 @@ public class QuestTutorialControl : MonoBehaviour
 					questControl.Pause();
 
 					// This wait lets the demo move and the bonus it triggers play out before the
-					// next hint covers the board. Play is already paused again at this point.
+					// next hint covers the board. Play is already paused again at this point, and
+					// the page is hidden so that its button cannot start this page again.
+					tutorialPage.Hide();
 					yield return new WaitForSeconds(1.4f);
 
 					tutorialPage.Show(new TutorialItem()
@@ -932,9 +934,8 @@ public class QuestTutorialControl : MonoBehaviour
 		}
 
 		// pageIndex advances only after the chosen page has run, including after the 1.4 second
-		// wait on page 15. Any ShowPage started during that wait still sees the old index and
-		// replays the same page. A quest index with no case here still advances the counter
-		// without showing anything.
+		// wait on page 15, during which no tutorial button is shown. A quest index with no case
+		// here still advances the counter without showing anything.
 		pageIndex++;
 		yield break;
 	}

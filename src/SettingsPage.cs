@@ -87,7 +87,7 @@ public class SettingsPage : Page
 		AudioManager.Instance.PlaySound (AudioCollection.Instance.clickAudioClip);
 
 		if (string.IsNullOrEmpty (UserProfile.Instance.Name)) {
-			// Music is paused while the web view is open and resumed only on the error and
+			// Music is paused while the web view is open and resumed on the error, failed-load and
 			// session-key paths.
 			AudioManager.Instance.PauseMusic(true);
 
@@ -205,6 +205,7 @@ public class SettingsPage : Page
 		} 
 		else 
 		{
+			AudioManager.Instance.PauseMusic(false);
 			MessageWindow.Instance.Show (errorMessage, true);
 			WebViewControl.Destroy();
 		}
@@ -237,6 +238,7 @@ public class SettingsPage : Page
 
 			if (response == null) 
 			{
+				MessageWindow.Instance.Show(LocalizationManager.Instance.checkInternetConnection, true);
 				return;
 			}
 

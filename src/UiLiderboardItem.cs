@@ -42,7 +42,9 @@ public class UiLiderboardItem : MonoBehaviour
             positionText.color = scoreText.color = nameText.color = Color.white;
         }
 
-        // A null or empty URL shows noLogoTexture instead of starting a download.
+        // A null or empty URL shows noLogoTexture instead of starting a download. A download
+        // still running for an earlier Set is stopped, so it cannot overwrite this photo.
+        StopAllCoroutines();
         if (!String.IsNullOrEmpty(photoUrl))
         {
             StartCoroutine(LoadPhoto(photoUrl));
@@ -54,13 +56,15 @@ public class UiLiderboardItem : MonoBehaviour
 
 
     /// <summary>
-    /// The photo keeps its previous texture until the download finishes.
+    /// The photo keeps its previous texture until the download finishes; a failed one shows
+    /// noLogoTexture.
     /// </summary>
     private IEnumerator LoadPhoto(string url)
     {
         WWW www = new WWW(url);
         yield return www;
 
-        photoRawImage.texture = www.texture;  
+        photoRawImage.texture = String.IsNullOrEmpty(www.error) ? www.texture : noLogoTexture;
+        www.Dispose();
     }
 }

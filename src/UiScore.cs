@@ -28,7 +28,7 @@ public class UiScore : MonoBehaviour
 			}
 			else
 			{
-				prevScore += (int)(100.0f * Time.deltaTime);
+				prevScore += Mathf.Max(1, (int)(100.0f * Time.deltaTime));
 			}
 
 			if(prevScore > currScore)

@@ -143,7 +143,7 @@ namespace UnityEngine
 			PlayClip(runtimeAnimatorController != null ? runtimeAnimatorController.Find(stateNameHash) : null);
 		}
 
-		public void PlayInFixedTime(int stateNameHash)
+		public void PlayInFixedTime(int stateNameHash, int layer = -1, float fixedTime = float.NegativeInfinity)
 		{
 			Play(stateNameHash);
 		}

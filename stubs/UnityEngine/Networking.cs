@@ -33,9 +33,10 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Downloads the address; the texture is a placeholder named after it.
+	/// Downloads the address; the texture is a placeholder named after it, and error is the
+	/// failure's message, null on success.
 	/// </summary>
-	public sealed class WWW : CustomYieldInstruction
+	public sealed class WWW : CustomYieldInstruction, IDisposable
 	{
 		private volatile bool done;
 
@@ -52,6 +53,7 @@ namespace UnityEngine
 				catch (Exception ex)
 				{
 					Debug.Log("WWW " + url + " failed: " + ex.Message);
+					error = ex.Message;
 				}
 				Engine.EndRequest(() => done = true);
 			});
@@ -59,8 +61,17 @@ namespace UnityEngine
 
 		public string url { get; private set; }
 
+		public string error { get; private set; }
+
 		public Texture2D texture { get { return new Texture2D(url); } }
 
 		public override bool keepWaiting { get { return !done; } }
+
+		/// <summary>
+		/// The download holds nothing once it is done, so there is nothing to release.
+		/// </summary>
+		public void Dispose()
+		{
+		}
 	}
 }

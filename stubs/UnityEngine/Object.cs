@@ -359,6 +359,11 @@ namespace UnityEngine
 			Engine.StopCoroutines(this, routine);
 		}
 
+		public void StopAllCoroutines()
+		{
+			Engine.StopCoroutines(this, null);
+		}
+
 		/// <summary>
 		/// Only coroutines started by method name stop this way, and the stand-in starts none by
 		/// name, so there is nothing to stop.
