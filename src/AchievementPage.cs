@@ -89,7 +89,7 @@ public class AchievementPage : Page
     private void CreateAchievementItems()
     {
         // Устанавливаем первоначальную позицию
-        var loaclPosition = Vector3.zero;
+        var localPosition = Vector3.zero;
         var rectTransform = achievementItemPrefab.GetComponent<RectTransform>();
         
         // The 28 here must match the number of E_AchievementID values and the loop count in
@@ -98,12 +98,12 @@ public class AchievementPage : Page
         {
             var item = Instantiate(achievementItemPrefab);
             item.transform.SetParent(scrollRect.content);
-            item.transform.localPosition = loaclPosition;
+            item.transform.localPosition = localPosition;
             achievementItems.Add(item);
 
             // Items are stacked downward one prefab height apart. The content height is set to 28
             // heights so the whole list scrolls.
-            loaclPosition.y -= rectTransform.sizeDelta.y;
+            localPosition.y -= rectTransform.sizeDelta.y;
         }
 
         var sizeDelta = scrollRect.content.sizeDelta;

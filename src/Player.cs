@@ -24,7 +24,7 @@ public class Player
 
 	/// <summary>
 	/// Defaults to 3, which equals Settings.ENERGY_LIMIT, so a fresh install starts at full energy.
-	/// The setter is private, so changes go through AddEnergy and RemovEnregy.
+	/// The setter is private, so changes go through AddEnergy and RemoveEnergy.
 	/// </summary>
 	public static int Energy
 	{
@@ -55,7 +55,7 @@ public class Player
 	/// The timestamp is set only when energy leaves the full value of 3. Recovery timing then
 	/// starts from the first spend, not from later ones. There is no lower bound check here.
 	/// </summary>
-	public static void RemovEnregy()
+	public static void RemoveEnergy()
 	{
 		if (Energy == 3)
 		{

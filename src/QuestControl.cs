@@ -261,13 +261,13 @@ public class QuestControl : MonoBehaviour
         if (MenuControl.targetMenuPage == E_MenuPage.Store)
         {
             MenuControl.targetMenuPage = E_MenuPage.None;
-            if (!isEnergySpent) Player.RemovEnregy();
+            if (!isEnergySpent) Player.RemoveEnergy();
             isEnergySpent = true;
             questInterface.QuestPage = E_QuestPage.BoostSelect;
         }
         else if (Player.Energy > 0)
         {
-            Player.RemovEnregy();
+            Player.RemoveEnergy();
             isEnergySpent = true;
             questInterface.QuestPage = E_QuestPage.Task;
         }
@@ -648,16 +648,16 @@ public class QuestControl : MonoBehaviour
             {
                 if (task.stageIndexs[i] == (int)player.Stage)
                 {
-                    int bonusIndex1 = Random.Range(1, 64);
+                    int keyIndex = Random.Range(1, 64);
 
                     // The key goes on a chip without a bonus. break places at most one key per
                     // stage, even if stageIndexs lists this stage more than once.
-                    while (chipManager.Chips[bonusIndex1].BonusType != E_BonusType.None)
+                    while (chipManager.Chips[keyIndex].BonusType != E_BonusType.None)
                     {
-                        bonusIndex1 = Random.Range(1, 64);
+                        keyIndex = Random.Range(1, 64);
                     }
 
-                    chipManager.Chips[bonusIndex1].IsKey = true;
+                    chipManager.Chips[keyIndex].IsKey = true;
 
                     break;
                 }
@@ -1267,12 +1267,12 @@ public class QuestControl : MonoBehaviour
                     grid.FindAroundChipPos(chipPos, chip.ColorType, ref userChipPos, ref findChipPos);
                 }
 
-                float loop = 0;
+                float rowWait = 0;
                 foreach (Pos2 chipPos in bonusChipPos)
                 {
                     // Staggers each close by 0.05 seconds so the line clears in sequence.
-                    loop += 0.05f;
-                    grid.GetChip(chipPos).CloseWithBonus(loop);
+                    rowWait += 0.05f;
+                    grid.GetChip(chipPos).CloseWithBonus(rowWait);
                 }
 
                 break;
@@ -1286,11 +1286,11 @@ public class QuestControl : MonoBehaviour
                     grid.FindAroundChipPos(chipPos, chip.ColorType, ref userChipPos, ref findChipPos);
                 }
 
-                float loop2 = 0;
+                float columnWait = 0;
                 foreach (Pos2 chipPos in bonusChipPos)
                 {
-                    loop2 += 0.05f;
-                    grid.GetChip(chipPos).CloseWithBonus(loop2);
+                    columnWait += 0.05f;
+                    grid.GetChip(chipPos).CloseWithBonus(columnWait);
                 }
                 break;
         }

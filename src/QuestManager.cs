@@ -251,12 +251,12 @@ public class QuestManager
 				return;
 			}
 			
-			Hashtable cache = req.response.Object;
+			Hashtable response = req.response.Object;
 			
-			if (cache == null) return;
+			if (response == null) return;
 			// The server signals success by code 0 in the response body. Any other code leaves
 			// IsSync false, the same as a transport failure.
-			if ((int)cache["code"] != 0) return;
+			if ((int)response["code"] != 0) return;
 			
 			// Only the quests that were in this request are marked synced, taken from the table
 			// built before sending. Element keys come back boxed as object, so Convert.ToInt32

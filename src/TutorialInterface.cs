@@ -67,8 +67,8 @@ public class TutorialInterface : MonoBehaviour
         // Null or empty text spawns nothing.
         if(!string.IsNullOrEmpty(text))
         {
-            GameObject iconPopUpObj = TrashMan.spawn(popUpDigitPrefab);
-            iconPopUpObj.GetComponent<UiPopUpDigit>().Show(position, gamePlayPage.transform, text, color);
+            GameObject popUpDigitObj = TrashMan.spawn(popUpDigitPrefab);
+            popUpDigitObj.GetComponent<UiPopUpDigit>().Show(position, gamePlayPage.transform, text, color);
         }
     }
 }
