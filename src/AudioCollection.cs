@@ -33,7 +33,7 @@ public class AudioCollection : MonoBehaviour
 		{
 			if(instance == null)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/AudioCollection")) as GameObject;
+				GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/AudioCollection"));
 
 				gameObject.name = "AudioCollection";
 				DontDestroyOnLoad(gameObject);

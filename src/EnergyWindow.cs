@@ -89,9 +89,8 @@ public class EnergyWindow : Window
 
         if (Advertisement.IsReady("rewardedVideo"))
         {
-            System.DateTime currentDate = System.DateTime.UtcNow;
             // The cooldown starts when the ad is requested, whatever its result.
-            Player.LastDateAds = currentDate.Ticks;
+            Player.LastDateAds = System.DateTime.UtcNow.Ticks;
             videoButton.interactable = false;
 
             Advertisement.Show("rewardedVideo", new ShowOptions()

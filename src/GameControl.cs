@@ -74,7 +74,7 @@ public class GameControl : MonoBehaviour
 
             // A bonus time penalty from Process can push Time below zero, so the check is
             // less-or-equal rather than equal.
-            if ((float)currPlayer.Time <= 0f)
+            if (currPlayer.Time <= 0f)
             {
                 GameOver();
             }
@@ -205,9 +205,9 @@ public class GameControl : MonoBehaviour
         // Achievement thresholds below read static counters, so they must be updated first.
         Player.GamesPlayedCount++;
 
-        if ((int)currPlayer.Score > UserProfile.Instance.BestScore)
+        if (currPlayer.Score > UserProfile.Instance.BestScore)
         {
-            UserProfile.Instance.BestScore = (int)currPlayer.Score;
+            UserProfile.Instance.BestScore = currPlayer.Score;
         }
         
         gameState = E_GameState.End;
@@ -384,7 +384,7 @@ public class GameControl : MonoBehaviour
         }
 
         // Every move past 21 costs 3 seconds; the 22nd and later each take 3 more.
-        if ((int)currPlayer.Steps > 21)
+        if (currPlayer.Steps > 21)
         {
             AudioManager.Instance.PlaySound(AudioCollection.Instance.overStepsAudioClip);
             currPlayer.Time -= 3f;
@@ -398,7 +398,7 @@ public class GameControl : MonoBehaviour
             float wait = 0.5f;
             StartCoroutine(AlertClosedField(wait));
             
-            if ((int)currPlayer.Steps <= 21)
+            if (currPlayer.Steps <= 21)
             {
                 wait += 1.2f;
                 StartCoroutine(AddBonusScore(320, wait));
@@ -406,21 +406,21 @@ public class GameControl : MonoBehaviour
 
             // Two seconds' worth of spare steps: ending in 16 steps gives 5 spare steps and 3 * 5
             // = 15 bonus seconds.
-            if ((int)currPlayer.Steps < 21)
+            if (currPlayer.Steps < 21)
             {
                 wait += 1.2f;
-                StartCoroutine(AddBonusTime(3f * (21 - (int)currPlayer.Steps), 21 - (int)currPlayer.Steps, wait));
+                StartCoroutine(AddBonusTime(3f * (21 - currPlayer.Steps), 21 - currPlayer.Steps, wait));
             }
 
             wait += 0.5f;
             currPlayer.Stage++;
 
-            if ((int)currPlayer.Steps <= 17) { Player.Stage17StepsOrLessCount++; }
-            if ((int)currPlayer.Steps <= 21) { Player.Stage21StepsOrLessCount++; }
-            if ((int)currPlayer.Steps == 21) { Player.StageEqual21StepsCount++; }
+            if (currPlayer.Steps <= 17) { Player.Stage17StepsOrLessCount++; }
+            if (currPlayer.Steps <= 21) { Player.Stage21StepsOrLessCount++; }
+            if (currPlayer.Steps == 21) { Player.StageEqual21StepsCount++; }
 
             // This in-row counter starts again on a slower stage and in Restart.
-            if ((int)currPlayer.Steps <= 17)
+            if (currPlayer.Steps <= 17)
             {
                 currPlayer.Stage17StepsOrLessInRowCount++;
             }
@@ -432,21 +432,21 @@ public class GameControl : MonoBehaviour
             if (Player.Stage21StepsOrLessCount >= 100) { AchievementManager.Instance.Complete(E_AchievementID.Disciple); }
             if (Player.Stage21StepsOrLessCount >= 500) { AchievementManager.Instance.Complete(E_AchievementID.Grandmaster); }
 
-            if ((int)currPlayer.Stage17StepsOrLessInRowCount >= 5) { AchievementManager.Instance.Complete(E_AchievementID.Explorer); }
+            if (currPlayer.Stage17StepsOrLessInRowCount >= 5) { AchievementManager.Instance.Complete(E_AchievementID.Explorer); }
             if (Player.Stage17StepsOrLessCount >= 50) { AchievementManager.Instance.Complete(E_AchievementID.Pathfinder); }
 
             if (Player.StageEqual21StepsCount >= 50) { AchievementManager.Instance.Complete(E_AchievementID.Jeweller); }
             if (Player.StageEqual21StepsCount >= 100) { AchievementManager.Instance.Complete(E_AchievementID.Hawkeye); }
             if (Player.StageEqual21StepsCount >= 250) { AchievementManager.Instance.Complete(E_AchievementID.Sniper); }
 
-            if ((int)currPlayer.Stage >= 15) { AchievementManager.Instance.Complete(E_AchievementID.Plowman); }
-            if ((int)currPlayer.Stage >= 25) { AchievementManager.Instance.Complete(E_AchievementID.DraftHorse); }
+            if (currPlayer.Stage >= 15) { AchievementManager.Instance.Complete(E_AchievementID.Plowman); }
+            if (currPlayer.Stage >= 25) { AchievementManager.Instance.Complete(E_AchievementID.DraftHorse); }
 
             // TimeLeft here is the stage's elapsed time, so these reward fast stages; a 7 second
             // stage completes all three.
-            if ((float)currPlayer.TimeLeft <= 15f) { AchievementManager.Instance.Complete(E_AchievementID.Hound); }
-            if ((float)currPlayer.TimeLeft <= 10f) { AchievementManager.Instance.Complete(E_AchievementID.Rabbit); }
-            if ((float)currPlayer.TimeLeft <= 8f) { AchievementManager.Instance.Complete(E_AchievementID.Flash); }
+            if (currPlayer.TimeLeft <= 15f) { AchievementManager.Instance.Complete(E_AchievementID.Hound); }
+            if (currPlayer.TimeLeft <= 10f) { AchievementManager.Instance.Complete(E_AchievementID.Rabbit); }
+            if (currPlayer.TimeLeft <= 8f) { AchievementManager.Instance.Complete(E_AchievementID.Flash); }
 
             StartCoroutine(StartStage(wait));
         }
@@ -457,11 +457,11 @@ public class GameControl : MonoBehaviour
         yield return new WaitForSeconds(wait);
         AudioManager.Instance.PlaySound(AudioCollection.Instance.stageEndAudioClip);
         
-        if ((int)currPlayer.Steps > 17)
+        if (currPlayer.Steps > 17)
         {
             gameInterface.ShowPopUpText(Grid.CENTER_POSITION, LocalizationManager.Instance.closedField);
         }
-        else if ((int)currPlayer.Steps > 12)
+        else if (currPlayer.Steps > 12)
         {
             gameInterface.ShowPopUpText(Grid.CENTER_POSITION, LocalizationManager.Instance.excellent);
         }
@@ -490,7 +490,7 @@ public class GameControl : MonoBehaviour
         gameInterface.ShowPopUpText(Grid.CENTER_POSITION, string.Format(LocalizationManager.Instance.addTime, step), "+" + time + " " + LocalizationManager.Instance.seconds);
 
         // Above the starting 120 seconds counts as going past the full timer.
-        if ((float)currPlayer.Time > 120f) { AchievementManager.Instance.Complete(E_AchievementID.Timebreaker); }
+        if (currPlayer.Time > 120f) { AchievementManager.Instance.Complete(E_AchievementID.Timebreaker); }
         if (time >= 15f) { AchievementManager.Instance.Complete(E_AchievementID.Overclocker); }
         if (time >= 25f) { AchievementManager.Instance.Complete(E_AchievementID.Chronos); }
     }

@@ -64,7 +64,7 @@ public class GameInterface : MonoBehaviour
 
                 case E_GamePage.GamePause:
                     {
-                        gamePauseWindow.Show((int)gameControl.currPlayer.Score, UserProfile.Instance.BestScore);
+                        gamePauseWindow.Show(gameControl.currPlayer.Score, UserProfile.Instance.BestScore);
                         gameEndWindow.Hide();
                     }
                     break;
@@ -72,7 +72,7 @@ public class GameInterface : MonoBehaviour
                 case E_GamePage.GameOver:
                     {
                         gamePauseWindow.Hide();
-                        gameEndWindow.Show((int)gameControl.currPlayer.Score);
+                        gameEndWindow.Show(gameControl.currPlayer.Score);
                     }
                     break;
             }
@@ -102,8 +102,8 @@ public class GameInterface : MonoBehaviour
             }
 
             // 120 is the full timer used by GameControl.Restart; the bar scales against it.
-            uiTimeLine.SetTime((float)gameControl.currPlayer.Time, 120f);
-            uiScore.SetScore((int)gameControl.currPlayer.Score);
+            uiTimeLine.SetTime(gameControl.currPlayer.Time, 120f);
+            uiScore.SetScore(gameControl.currPlayer.Score);
             stepsText.text = gameControl.currPlayer.Steps.ToString() + "/" + 21.ToString();
         }
     }

@@ -246,13 +246,11 @@ public class QuestControl : MonoBehaviour
         overflowStepsGameObject.SetActive(false);
         overflowColorGameObject.SetActive(false);
 
-        // Score, time and stage are stored as obscured values. Direct casts are used so the
-        // anti-cheat wrappers are assigned, not raw numbers.
-        player.Score = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)0;
-        player.Time = (CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat)timeMax;
-        player.Stage = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)0;
+        player.Score = 0;
+        player.Time = timeMax;
+        player.Stage = 0;
 
-        player.Stage17StepsOrLessInRowCount = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)0;
+        player.Stage17StepsOrLessInRowCount = 0;
 
         questInterface.SetTitle();
 
@@ -392,7 +390,7 @@ public class QuestControl : MonoBehaviour
                 // Adds 30 seconds to timeMax and refills the clock to the new maximum. Time
                 // bonuses that push past this maximum unlock Timebreaker.
                 timeMax += 30f;
-                player.Time = (CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat)timeMax;
+                player.Time = timeMax;
 
                 break;
             case E_BoostType.BoostColor:
@@ -514,8 +512,8 @@ public class QuestControl : MonoBehaviour
         userChipPos.Add(userStartChipPos);
 
         player.ColorType = E_ColorType.None;
-        player.Steps = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)0;
-        player.TimeLeft = (CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat)0;
+        player.Steps = 0;
+        player.TimeLeft = 0;
 
         colorButtonManager.SetBoostType(boostType);
         colorButtonManager.OpenColorButtons();
@@ -631,7 +629,7 @@ public class QuestControl : MonoBehaviour
             // The fuse equals x + y, the Manhattan distance from the (0,0) start. A mine at (3,4)
             // explodes on the 7th step unless it is captured first. The random range 3..7 keeps
             // the fuse between 6 and 14.
-            minedChip.MineTimer = (int)(minedChip.Pos.x + minedChip.Pos.y);
+            minedChip.MineTimer = minedChip.Pos.x + minedChip.Pos.y;
         }
 
         if (quest.Rules.ContainsKey(E_QuestRule.ReverseChips))
@@ -646,7 +644,7 @@ public class QuestControl : MonoBehaviour
 
             for (int i = 0; i < task.stageIndexs.Length; i ++)
             {
-                if (task.stageIndexs[i] == (int)player.Stage)
+                if (task.stageIndexs[i] == player.Stage)
                 {
                     int keyIndex = Random.Range(1, 64);
 
@@ -1031,7 +1029,7 @@ public class QuestControl : MonoBehaviour
                 // The bonus equals timePluse times the unused steps. With timePluse 3, stepsMax 20
                 // and 14 steps taken, that is 3 * 6 = 18 seconds. Under ReverseBonusTime timePluse
                 // is -3, so the same finish costs 18 seconds instead.
-                StartCoroutine(AddBonusTime(timePluse * (stepsMax - (int)player.Steps), (stepsMax - player.Steps), wait));
+                StartCoroutine(AddBonusTime(timePluse * (stepsMax - player.Steps), (stepsMax - player.Steps), wait));
             }
 
             wait += 0.5f;
@@ -1059,7 +1057,7 @@ public class QuestControl : MonoBehaviour
             }
             else
             {
-                player.Stage17StepsOrLessInRowCount = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)0;
+                player.Stage17StepsOrLessInRowCount = 0;
             }
 
             if (Player.Stage21StepsOrLessCount >= 100)
@@ -1258,7 +1256,7 @@ public class QuestControl : MonoBehaviour
                 }
                 break;
             case E_BonusType.LineHort:
-                CreateLineRain(grid.GetCellPosition(0, (int)bonusPos.y), grid.GetCellPosition(7, (int)bonusPos.y));
+                CreateLineRain(grid.GetCellPosition(0, bonusPos.y), grid.GetCellPosition(7, bonusPos.y));
 
                 grid.FindBonusLineHortChipPos(bonusPos, ref findChipPos, ref bonusChipPos);
 
@@ -1277,7 +1275,7 @@ public class QuestControl : MonoBehaviour
 
                 break;
             case E_BonusType.LineVert:
-                CreateLineRain(grid.GetCellPosition((int)bonusPos.x, 0), grid.GetCellPosition((int)bonusPos.x, 7));
+                CreateLineRain(grid.GetCellPosition(bonusPos.x, 0), grid.GetCellPosition(bonusPos.x, 7));
 
                 grid.FindBonusLineVertChipPos(bonusPos, ref findChipPos, ref bonusChipPos);
 

@@ -234,7 +234,7 @@ public class SettingsPage : Page
 				return;
 			}
 
-			System.Collections.Hashtable response = ((System.Collections.Hashtable)_request.response.Object);
+			System.Collections.Hashtable response = _request.response.Object;
 
 			if (response == null) 
 			{

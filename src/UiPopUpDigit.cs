@@ -9,7 +9,7 @@ public class UiPopUpDigit : MonoBehaviour
 	public void Show(Vector3 position, Transform parentTransform, string text, Color? color = null)
 	{
 		transform.position = position;
-		transform.transform.parent = parentTransform;
+		transform.parent = parentTransform;
 
 		this.text.color = color != null ? color.Value : Color.white;
 		this.text.text = text;

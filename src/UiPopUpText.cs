@@ -14,7 +14,7 @@ public class UiPopUpText : MonoBehaviour
 	public void Show(Vector3 position, Transform parentTransform, string text, string topText = null, Color? color = null, Color? topColor = null)
 	{
 		transform.position = position;
-		transform.transform.parent = parentTransform;
+		transform.parent = parentTransform;
 
 		this.text.text = text;
 		this.text.color = color != null ? color.Value : Color.white;
