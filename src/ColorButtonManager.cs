@@ -27,7 +27,7 @@ public class ColorButtonManager : MonoBehaviour
 	void Awake()
 	{
 		// Eight buttons, one per colour index 0 to 7, matching the positions table.
-		ColorButtons = new ColorButton[8];
+		ColorButtons = new ColorButton[Settings.COLOR_MAX];
 		for (int i = 0; i < ColorButtons.Length; i++)
 		{
 			ColorButtons[i] = Instantiate(colorButtonPrefab);

@@ -28,7 +28,7 @@ public class EnergyTimer : MonoBehaviour
         {
             leftSeconds = 0;
 
-            if (Player.Energy < 3)
+            if (Player.Energy < Settings.ENERGY_LIMIT)
             {
                 // A clock set back before the stored time restarts the count from now, so
                 // deltaTime is never negative.
@@ -38,13 +38,13 @@ public class EnergyTimer : MonoBehaviour
                 }
 
                 long deltaTime = DateTime.UtcNow.Ticks - Player.LastDateEnergy;
-                if (deltaTime >= 12000000000L)
+                if (deltaTime >= Settings.ENERGY_DELTA_TIME)
                 {
                     // E.g. 3000 s elapsed gives 2 units, clamped so the total never passes 3.
-                    int energy = (int)(deltaTime / 12000000000L);
-                    if (energy + Player.Energy > 3)
+                    int energy = (int)(deltaTime / Settings.ENERGY_DELTA_TIME);
+                    if (energy + Player.Energy > Settings.ENERGY_LIMIT)
                     {
-                        energy = 3 - Player.Energy;
+                        energy = Settings.ENERGY_LIMIT - Player.Energy;
                     }
                     Player.AddEnergy(energy);
                     if (addEnergyEvent != null)
@@ -55,7 +55,7 @@ public class EnergyTimer : MonoBehaviour
                 else
                 {
                     // Seconds to the next unit; stays 0 while energy is full.
-                    leftSeconds = (int)((12000000000L - deltaTime) / 10000000);
+                    leftSeconds = (int)((Settings.ENERGY_DELTA_TIME - deltaTime) / 10000000);
                 }
             }
 

@@ -43,7 +43,7 @@ public class EnergyWindow : Window
         // The video button stays disabled until an hour (36000000000 ticks) has passed since the
         // last ad and an ad is ready.
         videoButton.interactable = false;
-        if (Player.LastDateAds + 36000000000L < System.DateTime.UtcNow.Ticks)
+        if (Player.LastDateAds + Settings.ADS_DELTA_TIME < System.DateTime.UtcNow.Ticks)
         {
             StartCoroutine(WaitVideoAd());
         }
@@ -63,7 +63,7 @@ public class EnergyWindow : Window
     private IEnumerator WaitVideoAd()
     {
         // Polls readiness once a second while the window is active.
-        while (!Advertisement.IsReady("rewardedVideo"))
+        while (!Advertisement.IsReady(Settings.UNITY_ADS_REWARDED_VIDEO))
         {
             yield return new WaitForSeconds(1.0f);
         }
@@ -87,13 +87,13 @@ public class EnergyWindow : Window
     {
         AudioManager.Instance.PlaySound(AudioCollection.Instance.clickAudioClip);
 
-        if (Advertisement.IsReady("rewardedVideo"))
+        if (Advertisement.IsReady(Settings.UNITY_ADS_REWARDED_VIDEO))
         {
             // The cooldown starts when the ad is requested, whatever its result.
             Player.LastDateAds = System.DateTime.UtcNow.Ticks;
             videoButton.interactable = false;
 
-            Advertisement.Show("rewardedVideo", new ShowOptions()
+            Advertisement.Show(Settings.UNITY_ADS_REWARDED_VIDEO, new ShowOptions()
             {
                 resultCallback = VideoShowResult
             });

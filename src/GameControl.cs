@@ -48,12 +48,12 @@ public class GameControl : MonoBehaviour
         {
             // Every chip is placed by its index: Pos2.Pars(i, 8) turns index i into a cell of an
             // 8-wide grid, and the same index maps chip to cell everywhere else.
-            chipManager.Chips[i].Pos = Pos2.Pars(i, 8);
+            chipManager.Chips[i].Pos = Pos2.Pars(i, Grid.CELL_COL);
             chipManager.Chips[i].transform.position = grid.GetCellPosition(chipManager.Chips[i].Pos);
             chipManager.Chips[i].BonusType = E_BonusType.None;
             chipManager.Chips[i].BoostType = E_BoostType.None;
             chipManager.Chips[i].IsClose = true;
-            grid.SetChip(chipManager.Chips[i], Pos2.Pars(i, 8));
+            grid.SetChip(chipManager.Chips[i], Pos2.Pars(i, Grid.CELL_COL));
         }
 
         // A save exists only after a pause, so its presence means an interrupted game should be
@@ -168,7 +168,7 @@ public class GameControl : MonoBehaviour
         gameState = E_GameState.Play;
 
         currPlayer.Score = 0;
-        currPlayer.Time = 120f;
+        currPlayer.Time = Settings.TIME_MAX;
 
         currPlayer.Stage = 0;
         // This counter is per game, unlike the static Player counters that persist across games.
@@ -239,9 +239,9 @@ public class GameControl : MonoBehaviour
         yield return new WaitForSeconds(wait);
 
         // Check if UnityAds ready before calling Show method:
-        if (Advertisement.IsReady("video"))
+        if (Advertisement.IsReady(Settings.UNITY_ADS_VIDEO))
         {
-            Advertisement.Show("video");
+            Advertisement.Show(Settings.UNITY_ADS_VIDEO);
         }
     }
 
@@ -275,7 +275,7 @@ public class GameControl : MonoBehaviour
         for (int i = 0; i < chipManager.Chips.Length; i++)
         {
             // Eight colour values, 0 to 7, one per colour button index.
-            E_ColorType colorType = (E_ColorType)Random.Range(0, 8);
+            E_ColorType colorType = (E_ColorType)Random.Range(0, Settings.COLOR_MAX);
             chipManager.Chips[i].ColorType = colorType;
             chipManager.Chips[i].BonusType = E_BonusType.None;
             chipManager.Chips[i].BoostType = E_BoostType.None;
@@ -284,7 +284,7 @@ public class GameControl : MonoBehaviour
 
         // Index 0 is excluded because it is the player's start cell at (0, 0); a bonus there would
         // never be found.
-        int chipIndex = Random.Range(1, 64);
+        int chipIndex = Random.Range(1, Grid.CELL_COUNT);
         E_BonusType bonusType = (E_BonusType)Random.Range(0, 4);
         chipManager.Chips[chipIndex].BonusType = bonusType;
 
@@ -384,11 +384,11 @@ public class GameControl : MonoBehaviour
         }
 
         // Every move past 21 costs 3 seconds; the 22nd and later each take 3 more.
-        if (currPlayer.Steps > 21)
+        if (currPlayer.Steps > Settings.STEPS_MAX)
         {
             AudioManager.Instance.PlaySound(AudioCollection.Instance.overStepsAudioClip);
-            currPlayer.Time -= 3f;
-            gameInterface.ShowPopUpDigit(new Vector3(0f, 346f, 0f), "-" + 3f + LocalizationManager.Instance.sec, UiPopUpText.redColor);
+            currPlayer.Time -= Settings.TIME_MINUS;
+            gameInterface.ShowPopUpDigit(new Vector3(0f, 346f, 0f), "-" + Settings.TIME_MINUS + LocalizationManager.Instance.sec, UiPopUpText.redColor);
         }
 
         // The whole grid is taken, so the stage ends; waits are stacked so popups appear one after
@@ -398,18 +398,18 @@ public class GameControl : MonoBehaviour
             float wait = 0.5f;
             StartCoroutine(AlertClosedField(wait));
             
-            if (currPlayer.Steps <= 21)
+            if (currPlayer.Steps <= Settings.STEPS_MAX)
             {
                 wait += 1.2f;
-                StartCoroutine(AddBonusScore(320, wait));
+                StartCoroutine(AddBonusScore(Settings.BONUS_SCORE, wait));
             }
 
             // Two seconds' worth of spare steps: ending in 16 steps gives 5 spare steps and 3 * 5
             // = 15 bonus seconds.
-            if (currPlayer.Steps < 21)
+            if (currPlayer.Steps < Settings.STEPS_MAX)
             {
                 wait += 1.2f;
-                StartCoroutine(AddBonusTime(3f * (21 - currPlayer.Steps), 21 - currPlayer.Steps, wait));
+                StartCoroutine(AddBonusTime(Settings.TIME_PLUSE * (Settings.STEPS_MAX - currPlayer.Steps), Settings.STEPS_MAX - currPlayer.Steps, wait));
             }
 
             wait += 0.5f;
@@ -490,7 +490,7 @@ public class GameControl : MonoBehaviour
         gameInterface.ShowPopUpText(Grid.CENTER_POSITION, string.Format(LocalizationManager.Instance.addTime, step), "+" + time + " " + LocalizationManager.Instance.seconds);
 
         // Above the starting 120 seconds counts as going past the full timer.
-        if (currPlayer.Time > 120f) { AchievementManager.Instance.Complete(E_AchievementID.Timebreaker); }
+        if (currPlayer.Time > Settings.TIME_MAX) { AchievementManager.Instance.Complete(E_AchievementID.Timebreaker); }
         if (time >= 15f) { AchievementManager.Instance.Complete(E_AchievementID.Overclocker); }
         if (time >= 25f) { AchievementManager.Instance.Complete(E_AchievementID.Chronos); }
     }

@@ -102,9 +102,9 @@ public class GameInterface : MonoBehaviour
             }
 
             // 120 is the full timer used by GameControl.Restart; the bar scales against it.
-            uiTimeLine.SetTime(gameControl.currPlayer.Time, 120f);
+            uiTimeLine.SetTime(gameControl.currPlayer.Time, Settings.TIME_MAX);
             uiScore.SetScore(gameControl.currPlayer.Score);
-            stepsText.text = gameControl.currPlayer.Steps.ToString() + "/" + 21.ToString();
+            stepsText.text = gameControl.currPlayer.Steps.ToString() + "/" + Settings.STEPS_MAX.ToString();
         }
     }
 

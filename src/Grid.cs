@@ -33,8 +33,8 @@ public class Grid : MonoBehaviour
             for (var row = 0; row < Grid.CELL_ROW; row++)
             {
                 // Преобразую проекцию в вид с родителем
-                pos.x = (col + 1) * 64f - (64f / 2.0f);
-                pos.y = ((Grid.CELL_ROW - row) * 64f) - (64f / 2.0f);
+                pos.x = (col + 1) * Cell.WIDTH - (Cell.WIDTH / 2.0f);
+                pos.y = ((Grid.CELL_ROW - row) * Cell.HEIGHT) - (Cell.HEIGHT / 2.0f);
                 pos.z = 0;
                 // The local point is taken relative to this object, so moving or scaling the grid
                 // object moves every cell.

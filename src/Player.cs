@@ -30,7 +30,7 @@ public class Player
 	{
 		get
 		{
-			return ObscuredPrefs.GetInt("energy", 3);
+			return ObscuredPrefs.GetInt("energy", Settings.ENERGY_LIMIT);
 		}
 		private set
 		{
@@ -45,7 +45,7 @@ public class Player
 	public static void AddEnergy(int value = 1)
 	{
 		Energy += value;
-		if (Energy < 3)
+		if (Energy < Settings.ENERGY_LIMIT)
 		{
 			LastDateEnergy = DateTime.UtcNow.Ticks;
 		}
@@ -57,7 +57,7 @@ public class Player
 	/// </summary>
 	public static void RemoveEnergy()
 	{
-		if (Energy == 3)
+		if (Energy == Settings.ENERGY_LIMIT)
 		{
 			LastDateEnergy = DateTime.UtcNow.Ticks;
 		}

@@ -144,7 +144,7 @@ public class QuestControl : MonoBehaviour
 
         for (int i = 0; i < chipManager.Chips.Length; i++)
         {
-            chipManager.Chips[i].Pos = Pos2.Pars(i, 8);
+            chipManager.Chips[i].Pos = Pos2.Pars(i, Grid.CELL_COL);
             chipManager.Chips[i].transform.position = grid.GetCellPosition(chipManager.Chips[i].Pos);
 
             chipManager.Chips[i].BonusType = E_BonusType.None;
@@ -153,7 +153,7 @@ public class QuestControl : MonoBehaviour
             chipManager.Chips[i].IsMine = false;
             chipManager.Chips[i].IsClose = true;
 
-            grid.SetChip(chipManager.Chips[i], Pos2.Pars(i, 8));
+            grid.SetChip(chipManager.Chips[i], Pos2.Pars(i, Grid.CELL_COL));
         }
 
         LoadQuest(QuestManager.Instance.CurrQuestIndex);
@@ -231,7 +231,7 @@ public class QuestControl : MonoBehaviour
         }
         else
         {
-            timePluse = 3;
+            timePluse = Settings.TIME_PLUSE;
         }
 
         if (quest.Rules.ContainsKey(E_QuestRule.ReverseBonusTime))
@@ -239,7 +239,7 @@ public class QuestControl : MonoBehaviour
             timePluse *= -1;
         }
 
-        chipColorMax = 8;
+        chipColorMax = Settings.COLOR_MAX;
 
         boostType = E_BoostType.None;
 
@@ -547,7 +547,7 @@ public class QuestControl : MonoBehaviour
         } else {
             // Range(1, 64) excludes index 0, so the start chip never carries a bonus. Range(0, 4)
             // chooses among the first four bonus kinds.
-            bonusIndex = Random.Range(1, 64);
+            bonusIndex = Random.Range(1, Grid.CELL_COUNT);
 
             E_BonusType bonusType = (E_BonusType)Random.Range(0, 4);
             chipManager.Chips[bonusIndex].BonusType = bonusType;
@@ -646,13 +646,13 @@ public class QuestControl : MonoBehaviour
             {
                 if (task.stageIndexs[i] == player.Stage)
                 {
-                    int keyIndex = Random.Range(1, 64);
+                    int keyIndex = Random.Range(1, Grid.CELL_COUNT);
 
                     // The key goes on a chip without a bonus. break places at most one key per
                     // stage, even if stageIndexs lists this stage more than once.
                     while (chipManager.Chips[keyIndex].BonusType != E_BonusType.None)
                     {
-                        keyIndex = Random.Range(1, 64);
+                        keyIndex = Random.Range(1, Grid.CELL_COUNT);
                     }
 
                     chipManager.Chips[keyIndex].IsKey = true;
@@ -839,8 +839,8 @@ public class QuestControl : MonoBehaviour
         {
             AudioManager.Instance.PlaySound(AudioCollection.Instance.overStepsAudioClip);
 
-            player.Time -= 3;
-            questInterface.ShowPopUpDigit(new Vector3(0, 346, 0), "-" + 3 + LocalizationManager.Instance.sec, UiPopUpText.redColor);
+            player.Time -= Settings.TIME_MINUS;
+            questInterface.ShowPopUpDigit(new Vector3(0, 346, 0), "-" + Settings.TIME_MINUS + LocalizationManager.Instance.sec, UiPopUpText.redColor);
         }
 
         // Only presses of the rule color are counted, and pressCount is cleared in EndStage.
@@ -1016,7 +1016,7 @@ public class QuestControl : MonoBehaviour
             {
                 wait += 1.2f;
 
-                StartCoroutine(AddBonusScore(320, wait));
+                StartCoroutine(AddBonusScore(Settings.BONUS_SCORE, wait));
             }
 
             // The strict less-than means finishing on exactly stepsMax steps earns the score bonus

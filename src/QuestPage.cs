@@ -148,18 +148,18 @@ public class QuestPage : Page
 		// of a pack.
 		int currPackIndex = QuestManager.Instance.CurrPackIndex() + 1;
 
-		if(nextIndex%18 == 0)
+		if(nextIndex%QuestManager.PACK_QUEST_COUNT == 0)
 		{
 			packItems[currPackIndex].gameObject.SetActive(true);
 			
-			if(currPackIndex >= 3)
+			if(currPackIndex >= QuestManager.PACK_COUNT)
 			{
 				// The pack's value is its index times 50, e.g. pack 2 gets 100.
-				packItems[currPackIndex].Set(QuestManager.Instance.GetStars(), currPackIndex*50, true);
+				packItems[currPackIndex].Set(QuestManager.Instance.GetStars(), currPackIndex*QuestManager.PACK_STARS_COUNT, true);
 			}
 			else
 			{
-				packItems[currPackIndex].Set(QuestManager.Instance.GetStars(), currPackIndex*50, false);
+				packItems[currPackIndex].Set(QuestManager.Instance.GetStars(), currPackIndex*QuestManager.PACK_STARS_COUNT, false);
 			}
 			
 			if(lastQuest.Stars == 0)

@@ -101,7 +101,7 @@ public class SceneControl : MonoBehaviour
                     1,
                     "FlipStone",
                     LocalizationManager.Instance.energyNotification,
-                    EnergyTimer.Instance.leftSeconds + (3 - Player.Energy - 1) * 1200
+                    EnergyTimer.Instance.leftSeconds + (Settings.ENERGY_LIMIT - Player.Energy - 1) * Settings.NOTIFICATION_ENERGY_DELAY
                 );
             }
 
@@ -110,7 +110,7 @@ public class SceneControl : MonoBehaviour
                 2,
                 "FlipStone",
                 LocalizationManager.Instance.dayNotifications[Random.Range(0, LocalizationManager.Instance.dayNotifications.Length)],
-                86400
+                Settings.NOTIFICATION_DAY_DELAY
             );
         }
         else

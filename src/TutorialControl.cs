@@ -77,14 +77,14 @@ public class TutorialControl : MonoBehaviour
         {
             // Converts a linear index into a position with row width 8, so index 27 lands in row
             // 3, column 3.
-            chipManager.Chips[i].Pos = Pos2.Pars(i, 8);
+            chipManager.Chips[i].Pos = Pos2.Pars(i, Grid.CELL_COL);
 
             chipManager.Chips[i].transform.position = grid.GetCellPosition(chipManager.Chips[i].Pos);
             chipManager.Chips[i].BonusType = E_BonusType.None;
             chipManager.Chips[i].BoostType = E_BoostType.None;
             // Chips start closed before Restart sets their colours and opens them.
             chipManager.Chips[i].IsClose = true;
-            grid.SetChip(chipManager.Chips[i], Pos2.Pars(i, 8));
+            grid.SetChip(chipManager.Chips[i], Pos2.Pars(i, Grid.CELL_COL));
         }
 
         Restart();
@@ -97,7 +97,7 @@ public class TutorialControl : MonoBehaviour
         pageIndex = 0;
         currPlayer.Score = 0;
         // TutorialInterface draws the time line against a maximum of 120, so this starts it full.
-        currPlayer.Time = 120f;
+        currPlayer.Time = Settings.TIME_MAX;
         // Both coroutines start in the same frame; StartStage runs its closing and colour setup
         // before its first yield, so the board exists when page 0 appears.
         StartCoroutine(StartStage(0f));

@@ -45,11 +45,11 @@ public class TutorialInterface : MonoBehaviour
     void Update()
     {
         // The maximum of 120 must match the start time set in TutorialControl.Restart.
-        uiTimeLine.SetTime(tutorialControl.currPlayer.Time, 120f);
+        uiTimeLine.SetTime(tutorialControl.currPlayer.Time, Settings.TIME_MAX);
 
         uiScore.SetScore(tutorialControl.currPlayer.Score);
         // The step limit of 21 is fixed here to match the tutorial text.
-        stepsText.text = tutorialControl.currPlayer.Steps.ToString() + "/" + 21;
+        stepsText.text = tutorialControl.currPlayer.Steps.ToString() + "/" + Settings.STEPS_MAX;
     }
 
     public void ShowPopUpText(Vector3 position, string text, string topText = null, Color? color = null, Color? topColor = null)
