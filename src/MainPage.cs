@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class MainPage : Page
 {
-    //0 Event declarations
+    // Event declarations
     public event ClickButtonDelegate clickPlayButtonEvent;
     public event ClickButtonDelegate clickAchievementButtonEvent;
     public event ClickButtonDelegate clickLeaderboardButtonEvent;
@@ -70,7 +70,7 @@ public class MainPage : Page
         // Base handling runs first, before the quit check.
         base.OnClickBackButton();
 
-        //-Handles the escape key to confirm and quit.
+        // Handles the escape key to confirm and quit.
         if (Input.GetKeyDown(KeyCode.Escape) && !MessageWindow.Instance.IsActive && !DailyRewardsWindow.Instance.IsActive && !RewardWindow.Instance.IsActive)
         {
             // Runs only on the frame Escape goes down and only while no message, daily-rewards or

@@ -192,7 +192,7 @@ public class QuestManager
 			if (GetStars () < GetPackIndex (questIndex) * QuestManager.PACK_STARS_COUNT)
 				return false;
 			else
-				quests [questIndex].IsOpen = true;;
+				quests [questIndex].IsOpen = true;
 		}
 		else
 		{
